@@ -1,0 +1,33 @@
+using UnityEngine;
+using UnityEngine.UI;
+using System.Collections;
+
+public class CountDownUISetting : MonoBehaviour {
+    public Image countDownImage;
+    void Start()
+    {
+    }
+    void Update()
+    {
+    }
+    public void SetCountDownTime(int totalNum , float durtionTime)
+    {
+        StartCoroutine(SetTime(totalNum , durtionTime));
+    }
+    private IEnumerator SetTime(int totalNum , float durtionTime)
+    {
+        // Each tick lasts durationTime / totalNum seconds. The loop runs totalNum + 1 times, down
+        // to i = 0, which asks for sprite index -1.
+        float waitTime = durtionTime / totalNum;
+        for (int i = totalNum; i >= 0; i--)
+        {
+            AudioManage.instance.PlayOnceAudio(KillVirusMusic.Second, 0, 1, 1);
+            countDownImage.sprite = NumSpriteManager.inatance.GetCountDownNum(i - 1);
+            // Each number scales down from 5x over half of its tick.
+            iTween.ScaleFrom(this.gameObject, iTween.Hash(
+                "scale", new Vector3(5 , 5 , 5),
+                "time", waitTime / 2f));
+            yield return new WaitForSeconds(waitTime);
+        }
+    }
+}
