@@ -586,7 +586,7 @@ public class GameMain : MonoBehaviour {
                             FaceMotionClose();
                         }
 
-                        if (ScreenRecordingMain.instance.currScreenShot == ScreenRecordingMain.ScreenShotState.NoScreenShot)
+                        if (ScreenRecordingMain.instance.currScreenShot == ScreenRecordingMain.ScreenShotState.Null)
                         {
                             StartCoroutine(LoadScene("GameMenu"));
                         }

@@ -17,6 +17,7 @@ public class GameMenuMain : MonoBehaviour
     }
     public void ClickAdBtn()
     {
+        StartCoroutine(LoadScene("GameSaveVideo"));
     }
 
     // Update is called once per frame

@@ -1,4 +1,3 @@
-using Cocos.Client.Package.GameAssets.Scripts;
 using UnityEngine;
 using UnityEngine.UI;
 #if (ENTERTAINMENTAIRPLANE)

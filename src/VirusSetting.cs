@@ -1,4 +1,3 @@
-using Cocos.Client.Package.GameAssets.Scripts;
 using UnityEngine;
 using UnityEngine.UI;
 #if (ENTERTAINMENTAIRPLANE)
@@ -292,7 +291,7 @@ public class VirusSetting : MonoBehaviour
            GameMain.instance.killVirusCount++;
 
             //////////重置能量条
-            if (GameMain.instance && GameMain.instance.aipPlane.bubbleKind == BubbleKind.None)
+            if (GameMain.instance && GameMain.instance.aipPlane.bubbleKind == BubbleKind.NormalBubble)
             {
                 UIManager.instance.energySliderUI.SetEnergySlider();
             }
@@ -413,7 +412,7 @@ public class VirusSetting : MonoBehaviour
         {
             return;
         }
-        if (GameMain.instance.aipPlane.bubbleKind == BubbleKind.None)
+        if (GameMain.instance.aipPlane.bubbleKind == BubbleKind.NormalBubble)
         {
             return;
         }
