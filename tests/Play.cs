@@ -1,0 +1,98 @@
+// Runs the host as a player would: the server stand-in (or a scripted server) on a free loopback
+// port, then the host in its own process with the commands typed in, and its output read.
+using System.Diagnostics;
+using System.Net;
+using System.Net.Sockets;
+using System.Text;
+
+public sealed class ServerStandIn : IDisposable
+{
+    readonly StringWriter log = new StringWriter();
+    readonly GameServer.Server server;
+    public int Port { get; } = Play.FreePort();
+
+    public ServerStandIn()
+    {
+        server = new GameServer.Server(Port, log);
+        server.Start();
+    }
+
+    public string Log { get { lock (log) return log.ToString(); } }
+
+    public string Run(string device, params string[] commands) => Play.Host(Port, device, commands);
+
+    public void Dispose() => server.Stop();
+}
+
+/// <summary>A server that answers each endpoint as the test says: HTTP status and body.</summary>
+public sealed class ScriptedServer : IDisposable
+{
+    readonly HttpListener listener = new HttpListener();
+    public int Port { get; } = Play.FreePort();
+
+    public ScriptedServer(Func<string, (int status, string body)> answer)
+    {
+        listener.Prefixes.Add("http://127.0.0.1:" + Port + "/");
+        listener.Start();
+        new Thread(() =>
+        {
+            while (true)
+            {
+                HttpListenerContext c;
+                try { c = listener.GetContext(); } catch (Exception) { return; }
+                var (status, body) = answer(c.Request.Url.AbsolutePath);
+                c.Response.StatusCode = status;
+                byte[] bytes = Encoding.UTF8.GetBytes(body);
+                c.Response.OutputStream.Write(bytes);
+                c.Response.Close();
+            }
+        }) { IsBackground = true }.Start();
+    }
+
+    public void Dispose() => listener.Close();
+}
+
+public static class Play
+{
+    public static int FreePort()
+    {
+        TcpListener l = new TcpListener(IPAddress.Loopback, 0);
+        l.Start();
+        int port = ((IPEndPoint)l.LocalEndpoint).Port;
+        l.Stop();
+        return port;
+    }
+
+    /// <summary>The host's output for these commands, typed in one a line.</summary>
+    public static string Host(int port, string device, string[] commands, string screen = "1080x1920")
+    {
+        ProcessStartInfo start = new ProcessStartInfo("dotnet")
+        {
+            RedirectStandardInput = true, RedirectStandardOutput = true, RedirectStandardError = true,
+            StandardOutputEncoding = Encoding.UTF8, UseShellExecute = false,
+        };
+        foreach (string a in new[] { Path.Combine(AppContext.BaseDirectory, "Host.dll"), "--server", "127.0.0.1:" + port, "--device", device, "--screen", screen })
+            start.ArgumentList.Add(a);
+        using Process p = Process.Start(start);
+        Task<string> output = p.StandardOutput.ReadToEndAsync();
+        Task<string> errors = p.StandardError.ReadToEndAsync();
+        foreach (string c in commands) p.StandardInput.WriteLine(c);
+        p.StandardInput.Close();
+        if (!p.WaitForExit(180_000)) { p.Kill(); throw new TimeoutException("host still running"); }
+        return output.Result + errors.Result;
+    }
+
+    /// <summary>The lines printed by the last show.</summary>
+    public static string LastShow(string output) => output.Substring(output.LastIndexOf("== scene", StringComparison.Ordinal));
+
+    public static string Device() => "device-" + Guid.NewGuid().ToString("N").Substring(0, 8);
+
+    public static readonly string[] Register = { "wait 1", "type playerNameUI Ann", "click ClickRegisterBtn", "wait 1" };
+
+    public static int Count(string text, string part)
+    {
+        int n = 0;
+        for (int i = text.IndexOf(part, StringComparison.Ordinal); i >= 0; i = text.IndexOf(part, i + 1, StringComparison.Ordinal)) n++;
+        return n;
+    }
+}
