@@ -16,10 +16,10 @@ public class CountDownUISetting : MonoBehaviour {
     }
     private IEnumerator SetTime(int totalNum , float durtionTime)
     {
-        // Each tick lasts durationTime / totalNum seconds. The loop runs totalNum + 1 times, down
-        // to i = 0, which asks for sprite index -1.
+        // Each tick lasts durationTime / totalNum seconds. The loop runs totalNum times, down to
+        // the tick of 1, which shows sprite index 0.
         float waitTime = durtionTime / totalNum;
-        for (int i = totalNum; i >= 0; i--)
+        for (int i = totalNum; i >= 1; i--)
         {
             AudioManage.instance.PlayOnceAudio(KillVirusMusic.Second, 0, 1, 1);
             countDownImage.sprite = NumSpriteManager.inatance.GetCountDownNum(i - 1);

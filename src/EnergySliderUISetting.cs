@@ -101,7 +101,7 @@ public class EnergySliderUISetting : MonoBehaviour {
 
     public bool IsEnergySliderFull()
     {
-        return true;
+        return targetValue >= 1;
     }
 
     bool isShowMouthTip = false;

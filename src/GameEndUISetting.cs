@@ -105,7 +105,7 @@ public class GameEndUISetting : MonoBehaviour {
 
         int nextLevel = currLevel + 1;
         //下一个关卡
-        if (currLevel + 1 > GameHelp.GetInstance().totalLevel) {
+        if (currLevel + 1 > GameHelp.GetInstance().totalLevel - 1) {
             nextLevelPanel.gameObject.SetActive(false);
             rightIcon.gameObject.SetActive(false);
         } else {

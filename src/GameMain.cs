@@ -879,7 +879,7 @@ public class GameMain : MonoBehaviour {
                 {
                     GameHelp.GetInstance().playerInfo.coinCount = int.Parse(jsonData["info"]["cumulative_gold_coin"].ToString());
                     GameHelp.GetInstance().playerInfo.gameLevel = int.Parse(jsonData["info"]["game_level"].ToString());
-                    if (currLevel < GameHelp.GetInstance().totalLevel)
+                    if (currLevel < GameHelp.GetInstance().totalLevel - 1)
                     {
                         currLevel++;
                         GameHelp.GetInstance().currLevel = currLevel;

@@ -66,20 +66,9 @@ public static class Play
     /// <summary>The host's output for these commands, typed in one a line.</summary>
     public static string Host(int port, string device, string[] commands, string screen = "1080x1920")
     {
-        ProcessStartInfo start = new ProcessStartInfo("dotnet")
-        {
-            RedirectStandardInput = true, RedirectStandardOutput = true, RedirectStandardError = true,
-            StandardOutputEncoding = Encoding.UTF8, UseShellExecute = false,
-        };
-        foreach (string a in new[] { Path.Combine(AppContext.BaseDirectory, "Host.dll"), "--server", "127.0.0.1:" + port, "--device", device, "--screen", screen })
-            start.ArgumentList.Add(a);
-        using Process p = Process.Start(start);
-        Task<string> output = p.StandardOutput.ReadToEndAsync();
-        Task<string> errors = p.StandardError.ReadToEndAsync();
-        foreach (string c in commands) p.StandardInput.WriteLine(c);
-        p.StandardInput.Close();
-        if (!p.WaitForExit(180_000)) { p.Kill(); throw new TimeoutException("host still running"); }
-        return output.Result + errors.Result;
+        using Session session = new Session(port, device, screen);
+        session.Do(commands);
+        return session.Output;
     }
 
     /// <summary>The lines printed by the last show.</summary>
@@ -94,5 +83,59 @@ public static class Play
         int n = 0;
         for (int i = text.IndexOf(part, StringComparison.Ordinal); i >= 0; i = text.IndexOf(part, i + 1, StringComparison.Ordinal)) n++;
         return n;
+    }
+}
+
+/// <summary>A run of the host that the test types into as it goes, reading what each command printed.</summary>
+public sealed class Session : IDisposable
+{
+    readonly Process process;
+    readonly StringBuilder output = new StringBuilder();
+
+    public Session(int port, string device, string screen = "1080x1920")
+    {
+        ProcessStartInfo start = new ProcessStartInfo("dotnet")
+        {
+            RedirectStandardInput = true, RedirectStandardOutput = true, RedirectStandardError = true,
+            StandardOutputEncoding = Encoding.UTF8, UseShellExecute = false,
+        };
+        foreach (string a in new[] { Path.Combine(AppContext.BaseDirectory, "Host.dll"), "--server", "127.0.0.1:" + port, "--device", device, "--screen", screen })
+            start.ArgumentList.Add(a);
+        process = Process.Start(start);
+        process.OutputDataReceived += (_, e) => { if (e.Data != null) lock (output) output.Append(e.Data).Append('\n'); };
+        process.ErrorDataReceived += (_, e) => { if (e.Data != null) lock (output) output.Append(e.Data).Append('\n'); };
+        process.BeginOutputReadLine();
+        process.BeginErrorReadLine();
+    }
+
+    public string Output { get { lock (output) return output.ToString(); } }
+
+    /// <summary>Types the commands and returns what they printed, once the host has run them all.</summary>
+    public string Do(params string[] commands)
+    {
+        int from = Output.Length;
+        const string marker = "> wait 0\n";
+        foreach (string c in commands) process.StandardInput.WriteLine(c);
+        process.StandardInput.WriteLine("wait 0");
+        Stopwatch clock = Stopwatch.StartNew();
+        while (Output.IndexOf(marker, from, StringComparison.Ordinal) < 0 && !process.HasExited)
+        {
+            if (clock.Elapsed > TimeSpan.FromMinutes(3)) throw new TimeoutException("host did not finish " + string.Join("; ", commands));
+            Thread.Sleep(5);
+        }
+        string all = Output;
+        int end = all.IndexOf(marker, from, StringComparison.Ordinal);
+        return end < 0 ? all.Substring(from) : all.Substring(from, end - from);
+    }
+
+    public void Dispose()
+    {
+        if (!process.HasExited)
+        {
+            process.StandardInput.Close();
+            if (!process.WaitForExit(60_000)) process.Kill();
+        }
+        process.WaitForExit();
+        process.Dispose();
     }
 }
