@@ -139,3 +139,34 @@ public sealed class Session : IDisposable
         process.Dispose();
     }
 }
+
+public static class Screen
+{
+    /// <summary>The canvas position that show prints for the first object of that name, if shown.</summary>
+    public static (float x, float y)? Pos(string show, string name)
+    {
+        foreach (string line in show.Split('\n'))
+        {
+            string l = line.Trim();
+            int at = l.IndexOf(" pos=(", StringComparison.Ordinal);
+            if (!l.StartsWith(name, StringComparison.Ordinal) || at < 0) continue;
+            string[] xy = l.Substring(at + 6).TrimEnd(')').Split(", ");
+            return (float.Parse(xy[0]), float.Parse(xy[1]));
+        }
+        return null;
+    }
+
+    /// <summary>The screen pixel (from the bottom left of a 1080x1920 screen) of a canvas position.</summary>
+    public static string Pixel((float x, float y) p) => $"{p.x + 540:0} {p.y + 960:0}";
+
+    /// <summary>Waits a second at a time until the show holds that text, for at most that many seconds.</summary>
+    public static string Until(Session s, string text, int seconds)
+    {
+        for (int i = 0; i < seconds; i++)
+        {
+            string show = s.Do("wait 1", "show");
+            if (show.Contains(text)) return show;
+        }
+        throw new Xunit.Sdk.XunitException("never shown: " + text + "\n" + s.Output);
+    }
+}
