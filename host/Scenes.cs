@@ -68,7 +68,7 @@ static partial class Scenes
     {
         GameMenuMain main = Add<GameMenuMain>("GameMenuMain");
         Transform ui = Canvas().transform;
-        Image bg = Image("bg", ui);
+        Image bg = Image("ChangeUIBg", ui);
         bg.gameObject.AddComponent<ChangeUIBg>().bgList = new[] { Sprite("menu_bg_9x16"), Sprite("menu_bg_18x39") }.ToList();
         main.coinTextUI = Text("coinTextUI", ui);
         foreach (string handler in new[] { "ClickLeaderboardBtn", "ClickSettingBtn", "ClickEntertainmentModeBtn", "ClickChallengeModeBtn", "ClickAdBtn" })

@@ -8,19 +8,10 @@ public class GameTests : IClassFixture<ServerStandIn>
     readonly ServerStandIn server;
     public GameTests(ServerStandIn server) { this.server = server; }
 
-    Session Game(int mode, string modeButton = "ClickEntertainmentModeBtn", params string[] then)
-    {
-        string device = Device();
-        server.Run(device, Register.Concat(new[] { "click ClickSettingBtn", "wait 1", "click ClickModeBtn" + mode, "wait 1" }).ToArray());
-        Session s = new Session(server.Port, device);
-        s.Do(new[] { "wait 1", "click " + modeButton, "wait 1" }.Concat(then).ToArray());
-        return s;
-    }
-
     [Fact]
     public void EntertainmentGamePlaysToItsEndAndUploads()
     {
-        using Session s = Game(3, then: new[] { "wait 10" });
+        using Session s = server.Game(3, then: new[] { "wait 10" });
         string start = s.Do("wait 6", "show", "click ClickSuperBubbleBtn", "wait 2");
         Assert.DoesNotContain("[phone] vibrate", s.Output);
         Assert.Contains("Airplane(Clone) pos=(0, -855)", start);
@@ -40,7 +31,7 @@ public class GameTests : IClassFixture<ServerStandIn>
     [Fact]
     public void GaugeFillsWithKillsAndFiresTheSuperBubbleOnlyWhenFull()
     {
-        using Session s = Game(3, then: new[] { "wait 16" });
+        using Session s = server.Game(3, then: new[] { "wait 16" });
         string full = Until(s, "energyFullEffect", 90);
         Assert.DoesNotContain("superBubbleMaskUI", full);
         Assert.DoesNotContain("DaZhao", s.Do("wait 1", "show"));
@@ -56,7 +47,7 @@ public class GameTests : IClassFixture<ServerStandIn>
     [Fact]
     public void ExitButtonOpensTheMenuDuringAGame()
     {
-        using Session s = Game(3, then: new[] { "wait 16" });
+        using Session s = server.Game(3, then: new[] { "wait 16" });
         string menu = s.Do("click ClickExitBtn", "wait 1", "show");
         Assert.Contains("== scene GameMenu", menu);
         Assert.Contains("loops: MenuBgm", menu);
@@ -65,7 +56,7 @@ public class GameTests : IClassFixture<ServerStandIn>
     [Fact]
     public void TiltMovesThePlanePastTheThreshold()
     {
-        using Session s = Game(2, then: new[] { "wait 16" });
+        using Session s = server.Game(2, then: new[] { "wait 16" });
         var p0 = Pos(s.Do("tilt 0.05 -0.7", "wait 1", "show"), "Airplane").Value;
         Assert.Equal((0f, -855f), p0);
         var p1 = Pos(s.Do("tilt -0.5 -0.7", "wait 0.5", "show"), "Airplane").Value;
@@ -79,7 +70,7 @@ public class GameTests : IClassFixture<ServerStandIn>
     [Fact]
     public void TouchDragsThePlaneKeepingItsOffsetWithinTheLimits()
     {
-        using Session s = Game(3, then: new[] { "wait 16" });
+        using Session s = server.Game(3, then: new[] { "wait 16" });
         var p = Pos(s.Do("touch 640 305", "wait 0.1", "touch 340 505", "wait 0.1", "show"), "Airplane").Value;
         Assert.Equal((-300f, -655f), p);
         p = Pos(s.Do("release", "touch 240 305", "wait 0.1", "touch 1080 1920", "wait 0.1", "show", "release"), "Airplane").Value;
@@ -89,7 +80,7 @@ public class GameTests : IClassFixture<ServerStandIn>
     [Fact]
     public void ChallengeWinCollectsDoubleCoinsAndStartsTheNextLevel()
     {
-        using Session s = Game(3, "ClickChallengeModeBtn", "click 1", "wait 10");
+        using Session s = server.Game(3, "ClickChallengeModeBtn", "click 1", "wait 10");
         Assert.Contains("levelTextUI text=\"第1关\"", s.Do("wait 6", "show"));
         string win = Until(s, "getCoinPanel", 120);
         string coins = win.Split("coinText text=\"")[1].Split('"')[0];
@@ -105,15 +96,10 @@ public class GameTests : IClassFixture<ServerStandIn>
         Assert.DoesNotContain("getCoinPanel", next);
     }
 
-    static void FlyIntoTheViruses(Session s, string plane)
-    {
-        s.Do("touch " + Pixel(Pos(plane, "Airplane").Value), "wait 0.1", "touch 540 1900");
-    }
-
     [Fact]
     public void ChallengeDefeatRelifesOnce_ThenTheCountReturnsToTheLevelChoice()
     {
-        using Session s = Game(3, "ClickChallengeModeBtn", "click 1", "wait 10");
+        using Session s = server.Game(3, "ClickChallengeModeBtn", "click 1", "wait 10");
         FlyIntoTheViruses(s, s.Do("wait 6", "show"));
         string lost = Until(s, "relifePanel", 30);
         Assert.Contains("defeatEffect", s.Output);
@@ -133,7 +119,7 @@ public class GameTests : IClassFixture<ServerStandIn>
     [Fact]
     public void EntertainmentHitCostsALifeAndGivesThreeSecondsOfInvincibility()
     {
-        using Session s = Game(3, then: new[] { "wait 10" });
+        using Session s = server.Game(3, then: new[] { "wait 10" });
         FlyIntoTheViruses(s, s.Do("wait 6", "show"));
         string hit = Until(s, "hp_empty", 30);
         Assert.Equal(1, Count(hit, "hp_empty"));
@@ -148,11 +134,11 @@ public class GameTests : IClassFixture<ServerStandIn>
     };
 
     [Fact]
-    public void PickedPropsGiveTimedBuffsThatUndoThemselves()
+    public void PickedPropsGiveTimedBuffsThatReplaceOrUndoThemselves()
     {
-        using Session s = Game(3, then: new[] { "wait 16" });
+        using Session s = server.Game(3, then: new[] { "wait 16" });
         var picked = new List<string>();
-        for (int i = 0; i < 80 && picked.Count < 3; i++)
+        for (int i = 0; i < 80 && picked.Count < 6; i++)
         {
             string show = s.Do("wait 0.5", "show");
             string prop = show.Split('\n').Select(l => l.Trim()).FirstOrDefault(l => l.StartsWith("Prop_") && Pos(l, "Prop_").Value.y < 600);
@@ -164,9 +150,10 @@ public class GameTests : IClassFixture<ServerStandIn>
             if (buff == "TwinAirplaneBuff") Assert.Contains("Airplane(Clone)(Clone)", after);
             if (buff == "HighAirplaneBuff") Assert.Contains("BigAirplane sprite", after);
             if (buff == "MiddleAirplaneBuff") Assert.Contains("MidAirplane sprite", after);
+            Assert.False(after.Contains("name text=\"中级飞机\"") && after.Contains("name text=\"高级飞机\""), "the middle and high planes replace each other");
             picked.Add(buff);
         }
-        Assert.Equal(3, picked.Count);
+        Assert.Equal(6, picked.Count);
         string done = s.Do("wait 9", "show");
         Assert.DoesNotContain("PropTip", done);
         Assert.Contains("SmallAirplane sprite", done);

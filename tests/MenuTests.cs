@@ -30,7 +30,7 @@ public class MenuTests : IClassFixture<ServerStandIn>
         server.Run(device, Register);
         string output = server.Run(device, "wait 1", "click ClickChallengeModeBtn", "wait 1", "show", "click ClickModeBtn3", "wait 1", "show",
             "wait 3", "show", "wait 7", "show");
-        string[] shows = output.Split("== scene ").Skip(1).ToArray();
+        string[] shows = Shows(output);
         Assert.StartsWith("GameSelectMode", shows[0]);
         Assert.StartsWith("GameLoading", shows[1]);
         int Percent(string show) => int.Parse(show.Split("加载中... ")[1].Split('%')[0]);
@@ -44,7 +44,7 @@ public class MenuTests : IClassFixture<ServerStandIn>
         using ScriptedServer s = new ScriptedServer(_ => (200, Login(3, 3)));
         string output = Host(s.Port, Device(), new[] { "wait 1", "click ClickChallengeModeBtn", "wait 1", "show", "click 5", "wait 1", "show",
             "click 2", "wait 1", "show" });
-        string[] shows = output.Split("== scene ").Skip(1).ToArray();
+        string[] shows = Shows(output);
         string levels = shows[0];
         Assert.Contains("maxLevelImgUI1 sprite=num0\n  maxLevelImgUI2 sprite=num3", levels);
         string[] items = levels.Split('\n').Where(l => l.StartsWith("      ") && l[6] != ' ').Select(l => l.Trim()).ToArray();
@@ -65,7 +65,7 @@ public class MenuTests : IClassFixture<ServerStandIn>
         server.Run(bob, Register);
         string output = server.Run(bob, "wait 1", "click ClickLeaderboardBtn", "wait 1", "show", "click ClickCoinPanelBtn", "wait 1", "show",
             "click ClickReturnBtn", "wait 1", "show");
-        string[] shows = output.Split("== scene ").Skip(1).ToArray();
+        string[] shows = Shows(output);
         Assert.Contains("levelPanel", shows[0]);
         Assert.Contains("myLevelItem", shows[0]);
         Assert.True(Count(shows[0], "LeaderboardItem(Clone)") >= 2);

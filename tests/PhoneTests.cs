@@ -8,19 +8,10 @@ public class PhoneTests : IClassFixture<ServerStandIn>
     readonly ServerStandIn server;
     public PhoneTests(ServerStandIn server) { this.server = server; }
 
-    Session Game(int mode, string modeButton = "ClickEntertainmentModeBtn", params string[] then)
-    {
-        string device = Device();
-        server.Run(device, Register.Concat(new[] { "click ClickSettingBtn", "wait 1", "click ClickModeBtn" + mode, "wait 1" }).ToArray());
-        Session s = new Session(server.Port, device);
-        s.Do(new[] { "wait 1", "click " + modeButton, "wait 1" }.Concat(then).ToArray());
-        return s;
-    }
-
     [Fact]
     public void RecordButtonAsksForPermissionsRecordsAndStopsOnASecondClick()
     {
-        using Session s = Game(3, then: new[] { "wait 16" });
+        using Session s = server.Game(3, then: new[] { "wait 16" });
         string on = s.Do("click ClickClickScreenShotBtn", "wait 0.5", "show");
         Assert.Equal(2, Count(on, "程序暂停\n程序唤醒"));
         Assert.Contains("[activity] startRecording: recording on", on);
@@ -38,12 +29,12 @@ public class PhoneTests : IClassFixture<ServerStandIn>
     [Fact]
     public void RecordingStopsAfterSixtySecondsOrAtTheLevelsEnd()
     {
-        using (Session s = Game(3, then: new[] { "wait 16" }))
+        using (Session s = server.Game(3, then: new[] { "wait 16" }))
         {
             Assert.DoesNotContain("stopRecording", s.Do("click ClickClickScreenShotBtn", "click ClickExitBtn", "wait 59"));
             Assert.Contains("stopRecording", s.Do("wait 1.5"));
         }
-        using (Session s = Game(3, then: new[] { "wait 16" }))
+        using (Session s = server.Game(3, then: new[] { "wait 16" }))
         {
             s.Do("click ClickClickScreenShotBtn");
             Until(s, "== scene GameMenu", 150);
@@ -55,7 +46,7 @@ public class PhoneTests : IClassFixture<ServerStandIn>
     [Fact]
     public void IosRecordingCallbacksShowTheStateOrATip()
     {
-        using Session s = Game(3, then: new[] { "wait 16" });
+        using Session s = server.Game(3, then: new[] { "wait 16" });
         string on = s.Do("send ScreenRecordingMain StartRecordingCallBack 1", "wait 0.5", "show");
         Assert.Contains("ClickClickScreenShotBtn sprite=record_on", on);
         Assert.Contains("gameNameUI", on);
@@ -66,7 +57,7 @@ public class PhoneTests : IClassFixture<ServerStandIn>
     [Fact]
     public void DoubleCoinAdCollectsOnSuccessAndGivesATipOnFailure()
     {
-        using Session s = Game(3, "ClickChallengeModeBtn", "click 1", "wait 16");
+        using Session s = server.Game(3, "ClickChallengeModeBtn", "click 1", "wait 16");
         Until(s, "getCoinPanel", 120);
         string failed = s.Do("send UIManager GetDoubleCoinAdPlayFinish 0", "wait 0.5", "show");
         Assert.Contains("info text=\"视频未准备好\"", failed);
@@ -81,9 +72,8 @@ public class PhoneTests : IClassFixture<ServerStandIn>
     [Fact]
     public void RelifeAdRelifesOnSuccess_FailureLetsTheCountGoOn()
     {
-        using Session s = Game(3, "ClickChallengeModeBtn", "click 1", "wait 16");
-        string plane = s.Do("show");
-        s.Do("touch " + Pixel(Pos(plane, "Airplane").Value), "wait 0.1", "touch 540 1900");
+        using Session s = server.Game(3, "ClickChallengeModeBtn", "click 1", "wait 16");
+        FlyIntoTheViruses(s, s.Do("show"));
         Until(s, "relifePanel", 30);
         string failed = s.Do("release", "send UIManager ShowRelifeAdPlayFinish 0", "wait 1", "show");
         Assert.Contains("info text=\"视频未准备好\"", failed);
@@ -97,7 +87,7 @@ public class PhoneTests : IClassFixture<ServerStandIn>
     [Fact]
     public void FaceModeFollowsTheFaceAndFiresTheSuperBubbleWithAnOpenMouth()
     {
-        using Session s = Game(1, then: new[] { "wait 10", "wait 2" });
+        using Session s = server.Game(1, then: new[] { "wait 10", "wait 2" });
         Assert.Contains("  guide\n", s.Do("show"));
         Assert.Contains("faceDetector", s.Do("show"));
         string seen = s.Do("wait 9", "face 240 320 shut", "wait 1", "show");

@@ -21,6 +21,16 @@ public sealed class ServerStandIn : IDisposable
 
     public string Run(string device, params string[] commands) => Play.Host(Port, device, commands);
 
+    /// <summary>A new player with that control mode (ClickModeBtn1-3) who has asked for a game, in a running host.</summary>
+    public Session Game(int mode, string modeButton = "ClickEntertainmentModeBtn", params string[] then)
+    {
+        string device = Play.Device();
+        Run(device, Play.Register.Concat(new[] { "click ClickSettingBtn", "wait 1", "click ClickModeBtn" + mode, "wait 1" }).ToArray());
+        Session s = new Session(Port, device);
+        s.Do(new[] { "wait 1", "click " + modeButton, "wait 1" }.Concat(then).ToArray());
+        return s;
+    }
+
     public void Dispose() => server.Stop();
 }
 
@@ -70,6 +80,9 @@ public static class Play
         session.Do(commands);
         return session.Output;
     }
+
+    /// <summary>What each show printed, in order, from the scene's name on.</summary>
+    public static string[] Shows(string output) => output.Split("== scene ").Skip(1).ToArray();
 
     /// <summary>The lines printed by the last show.</summary>
     public static string LastShow(string output) => output.Substring(output.LastIndexOf("== scene", StringComparison.Ordinal));
@@ -158,6 +171,10 @@ public static class Screen
 
     /// <summary>The screen pixel (from the bottom left of a 1080x1920 screen) of a canvas position.</summary>
     public static string Pixel((float x, float y) p) => $"{p.x + 540:0} {p.y + 960:0}";
+
+    /// <summary>Drags the plane shown to the top of the screen, where the viruses come in.</summary>
+    public static void FlyIntoTheViruses(Session s, string show) =>
+        s.Do("touch " + Pixel(Pos(show, "Airplane").Value), "wait 0.1", "touch 540 1900");
 
     /// <summary>Waits a second at a time until the show holds that text, for at most that many seconds.</summary>
     public static string Until(Session s, string text, int seconds)

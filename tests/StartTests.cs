@@ -17,7 +17,7 @@ public class StartTests : IClassFixture<ServerStandIn>
         Assert.Contains("游戏总关卡:6", first);
         Assert.Contains("== scene GameRegister", first);
         Assert.Equal(2, Count(first, "no active button ClickRegisterBtn"));
-        string[] shows = first.Split("== scene ").Skip(1).ToArray();
+        string[] shows = Shows(first);
         Assert.Contains("ClickOneImageBtn5", shows[1]);
         Assert.DoesNotContain("ClickOneImageBtn5", shows[2]);
         Assert.Contains("playerImgUI sprite=avatar3", shows[2]);
@@ -52,7 +52,7 @@ public class StartTests : IClassFixture<ServerStandIn>
         string output = server.Run(device, "wait 1", "click ClickLeaderboardBtn", "wait 1", "show", "click ClickReturnBtn", "wait 1",
             "click ClickAdBtn", "wait 1", "show", "send GameSaveVideoMain SaveVideoAdPlayFinish 1", "wait 1", "show",
             "click ClickChallengeModeBtn", "wait 1", "show", "click ClickModeBtn2", "wait 1", "show");
-        string[] shows = output.Split("== scene ").Skip(1).ToArray();
+        string[] shows = Shows(output);
         Assert.StartsWith("GameLeaderboard", shows[0]);
         Assert.StartsWith("GameSaveVideo", shows[1]);
         Assert.StartsWith("GameMenu", shows[2]);
@@ -64,7 +64,7 @@ public class StartTests : IClassFixture<ServerStandIn>
     public void AutoClosingTipGoesAfterItsTime()
     {
         string output = server.Run(Device(), "wait 1", "send ScreenRecordingMain StopRecordingCallBack saved", "wait 1", "show", "wait 1.5", "show");
-        string[] shows = output.Split("== scene ").Skip(1).ToArray();
+        string[] shows = Shows(output);
         Assert.Contains("info text=\"saved\"", shows[0]);
         Assert.DoesNotContain("GameTip(Clone)", shows[1]);
     }
@@ -100,9 +100,9 @@ public class StartErrorTests
         using ScriptedServer s = new ScriptedServer(path => path == "/api/login" ? (200, Known) : (500, "down"));
         string output = Host(s.Port, Device(), new[] { "wait 1", "show", "wait 60", "show" }, "1125x2436");
         Assert.Contains("IphoneX_18x39", output);
-        string[] shows = output.Split("== scene ").Skip(1).ToArray();
+        string[] shows = Shows(output);
         Assert.Contains("coinTextUI text=\"1.2K\"", shows[0]);
-        Assert.Contains("bg sprite=menu_bg_18x39", shows[0]);
+        Assert.Contains("ChangeUIBg sprite=menu_bg_18x39", shows[0]);
         Assert.Contains("玩家在线心跳接口：网络无效", output);
         Assert.Contains("exitBtn", shows[1]);
     }

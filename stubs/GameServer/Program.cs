@@ -19,6 +19,7 @@ public class Server
     readonly HttpListener listener = new HttpListener();
     readonly Dictionary<string, Player> players = new Dictionary<string, Player>();
     readonly Random random = new Random();
+    int lastId;
     readonly TextWriter log;
 
     public Server(int port, TextWriter log)
@@ -73,7 +74,7 @@ public class Server
                 answer = new { code = 2, msg = "bad request: " + e.Message };
             }
         }
-        string json = JsonSerializer.Serialize(answer, new JsonSerializerOptions { IncludeFields = true });
+        string json = JsonSerializer.Serialize(answer);
         lock (log) log.WriteLine("[server] " + context.Request.HttpMethod + " " + endpoint + " "
             + string.Join(" ", form.Select(f => f.Key + "=" + f.Value)) + " -> " + json);
         byte[] bytes = Encoding.UTF8.GetBytes(json);
@@ -96,7 +97,7 @@ public class Server
         {
             player = new Player
             {
-                id = players.Count + 1, device = device, nickname = form["nickname"],
+                id = ++lastId, device = device, nickname = form["nickname"],
                 headPortrait = int.Parse(form["head_portrait"]),
             };
             players[device] = player;

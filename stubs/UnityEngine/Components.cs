@@ -74,11 +74,9 @@ namespace UnityEngine
         public float pitch = 1f;
         bool playing;
         public bool isPlaying => playing;
-        /// <summary>Where the clip was left by Pause; 0 after Stop.</summary>
-        internal bool paused;
-        public void Play() { playing = true; paused = false; }
-        public void Stop() { playing = false; paused = false; }
-        public void Pause() { if (playing) paused = true; playing = false; }
+        public void Play() => playing = true;
+        public void Stop() => playing = false;
+        public void Pause() => playing = false;
     }
 
     public class AudioListener : Behaviour { }

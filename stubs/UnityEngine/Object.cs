@@ -59,8 +59,6 @@ namespace UnityEngine
 
         internal GameObject(bool forClone) { }
 
-        public GameObject() : this("New Game Object") { }
-
         public GameObject(string name)
         {
             this.name = name;
