@@ -136,6 +136,7 @@ public sealed class Session : IDisposable
             if (clock.Elapsed > TimeSpan.FromMinutes(3)) throw new TimeoutException("host did not finish " + string.Join("; ", commands));
             Thread.Sleep(5);
         }
+        if (process.HasExited) process.WaitForExit();
         string all = Output;
         int end = all.IndexOf(marker, from, StringComparison.Ordinal);
         return end < 0 ? all.Substring(from) : all.Substring(from, end - from);
