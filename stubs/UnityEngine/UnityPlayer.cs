@@ -216,8 +216,9 @@ namespace UnityEngine
         {
             frameCount++;
             time += FrameTime;
-            MonoBehaviour[] list = behaviours.Where(mb => !mb.IsGone).ToArray();
             behaviours.RemoveAll(mb => mb.IsGone);
+            objects.RemoveAll(go => go.destroyed);
+            MonoBehaviour[] list = behaviours.ToArray();
             foreach (MonoBehaviour mb in list)
                 if (Runs(mb) && !mb.started) { mb.started = true; Call(mb, "Start"); }
             foreach (MonoBehaviour mb in list)
