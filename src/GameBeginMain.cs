@@ -1,5 +1,6 @@
 using System.Collections;
 using System.Collections.Generic;
+using System.Globalization;
 using UnityEngine;
 using UnityEngine.UI;
 using UnityEngine.SceneManagement;
@@ -97,12 +98,14 @@ public class GameBeginMain : MonoBehaviour
             if (www.error != null)
             {
                 Debug.Log("error:" + www.error);
+                playerReadData.Add("");
                 www.Dispose();
                 yield return null;
             }
             else
             {
                 playerReadData.Add(www.text);
+                www.Dispose();
             }
         }
         //玩家的读取解析数据
@@ -136,10 +139,10 @@ public class GameBeginMain : MonoBehaviour
                     {
                         var currData = readDataName[j].Split(',');
                         VirusHp checkData = new VirusHp();
-                        checkData.hpMin = float.Parse(currData[1].Trim());
-                        checkData.hpMax = float.Parse(currData[2].Trim());
-                        checkData.splitProb = float.Parse(currData[3].Trim());
-                        checkData.addHpProb = float.Parse(currData[5].Trim());
+                        checkData.hpMin = float.Parse(currData[1].Trim(), CultureInfo.InvariantCulture);
+                        checkData.hpMax = float.Parse(currData[2].Trim(), CultureInfo.InvariantCulture);
+                        checkData.splitProb = float.Parse(currData[3].Trim(), CultureInfo.InvariantCulture);
+                        checkData.addHpProb = float.Parse(currData[5].Trim(), CultureInfo.InvariantCulture);
                         GameHelp.GetInstance().virusData.allVirusHp.Add(checkData);
                     }
                 }
@@ -155,7 +158,7 @@ public class GameBeginMain : MonoBehaviour
                         VirusNormalCreateProb value = new VirusNormalCreateProb();
                         value.createCount = int.Parse(currData[7].Trim());
                         value.isHasSuperVirus = currData[6].Trim() == "1" ? true : false;
-                        value.allVirusProb = new float[] { float.Parse(currData[1].Trim()), float.Parse(currData[2].Trim()), float.Parse(currData[3].Trim()), float.Parse(currData[4].Trim()), float.Parse(currData[5].Trim()) };
+                        value.allVirusProb = new float[] { float.Parse(currData[1].Trim(), CultureInfo.InvariantCulture), float.Parse(currData[2].Trim(), CultureInfo.InvariantCulture), float.Parse(currData[3].Trim(), CultureInfo.InvariantCulture), float.Parse(currData[4].Trim(), CultureInfo.InvariantCulture), float.Parse(currData[5].Trim(), CultureInfo.InvariantCulture) };
                         GameHelp.GetInstance().virusData.allVirusNormalCreateProb.Add(value);
                     }
                 }
@@ -170,7 +173,7 @@ public class GameBeginMain : MonoBehaviour
                         var currData = readDataName[j].Split(',');
                         VirusCrazyCreateProb value = new VirusCrazyCreateProb();
                         value.createCount = int.Parse(currData[6].Trim());
-                        value.allVirusProb = new float[] { float.Parse(currData[1].Trim()), float.Parse(currData[2].Trim()), float.Parse(currData[3].Trim()), float.Parse(currData[4].Trim()), float.Parse(currData[5].Trim()) };
+                        value.allVirusProb = new float[] { float.Parse(currData[1].Trim(), CultureInfo.InvariantCulture), float.Parse(currData[2].Trim(), CultureInfo.InvariantCulture), float.Parse(currData[3].Trim(), CultureInfo.InvariantCulture), float.Parse(currData[4].Trim(), CultureInfo.InvariantCulture), float.Parse(currData[5].Trim(), CultureInfo.InvariantCulture) };
                         GameHelp.GetInstance().virusData.allVirusCrazyCreateProb.Add(value);
                     }
                 }
@@ -185,8 +188,8 @@ public class GameBeginMain : MonoBehaviour
                         var currData = readDataName[j].Split(',');
                         GamePropCount value = new GamePropCount();
                         int[] tempPlayerPropCount = new int[] { int.Parse(currData[1].Trim()), int.Parse(currData[2].Trim()), int.Parse(currData[3].Trim()), int.Parse(currData[4].Trim()), int.Parse(currData[5].Trim()), int.Parse(currData[6].Trim()) };
-                        value.cratePropTimeMin = float.Parse(currData[7].Trim());
-                        value.cratePropTimeMax = float.Parse(currData[8].Trim());
+                        value.cratePropTimeMin = float.Parse(currData[7].Trim(), CultureInfo.InvariantCulture);
+                        value.cratePropTimeMax = float.Parse(currData[8].Trim(), CultureInfo.InvariantCulture);
                         value.allProp = tempPlayerPropCount;
                         GameHelp.GetInstance().propData.levelProp.Add(value);
                     }
@@ -200,19 +203,19 @@ public class GameBeginMain : MonoBehaviour
                     if (readDataName[j].Trim() != "")
                     {
                         var currData = readDataName[j].Split(',');
-                        GameHelp.GetInstance().virusData.virusXSpeedMin.Add(float.Parse(currData[1].Trim()));
-                        GameHelp.GetInstance().virusData.virusXSpeedMax.Add(float.Parse(currData[2].Trim()));
-                        GameHelp.GetInstance().virusData.virusYSpeedMin.Add(float.Parse(currData[3].Trim()));
-                        GameHelp.GetInstance().virusData.virusYSpeedMax.Add(float.Parse(currData[4].Trim()));
-                        GameHelp.GetInstance().airplaneData.airplaneXSpeedMin.Add(float.Parse(currData[5].Trim()));
-                        GameHelp.GetInstance().airplaneData.airplaneXSpeedMax.Add(float.Parse(currData[6].Trim()));
-                        GameHelp.GetInstance().airplaneData.airplaneYSpeedMin.Add(float.Parse(currData[7].Trim()));
-                        GameHelp.GetInstance().airplaneData.airplaneYSpeedMax.Add(float.Parse(currData[8].Trim()));
-                        GameHelp.GetInstance().bulletData.bulletSpeed.Add(float.Parse(currData[9].Trim()));
-                        GameHelp.GetInstance().propData.propXSpeedMin.Add(float.Parse(currData[10].Trim()));
-                        GameHelp.GetInstance().propData.propXSpeedMax.Add(float.Parse(currData[11].Trim()));
-                        GameHelp.GetInstance().propData.propYSpeedMin.Add(float.Parse(currData[12].Trim()));
-                        GameHelp.GetInstance().propData.propYSpeedMax.Add(float.Parse(currData[13].Trim()));
+                        GameHelp.GetInstance().virusData.virusXSpeedMin.Add(float.Parse(currData[1].Trim(), CultureInfo.InvariantCulture));
+                        GameHelp.GetInstance().virusData.virusXSpeedMax.Add(float.Parse(currData[2].Trim(), CultureInfo.InvariantCulture));
+                        GameHelp.GetInstance().virusData.virusYSpeedMin.Add(float.Parse(currData[3].Trim(), CultureInfo.InvariantCulture));
+                        GameHelp.GetInstance().virusData.virusYSpeedMax.Add(float.Parse(currData[4].Trim(), CultureInfo.InvariantCulture));
+                        GameHelp.GetInstance().airplaneData.airplaneXSpeedMin.Add(float.Parse(currData[5].Trim(), CultureInfo.InvariantCulture));
+                        GameHelp.GetInstance().airplaneData.airplaneXSpeedMax.Add(float.Parse(currData[6].Trim(), CultureInfo.InvariantCulture));
+                        GameHelp.GetInstance().airplaneData.airplaneYSpeedMin.Add(float.Parse(currData[7].Trim(), CultureInfo.InvariantCulture));
+                        GameHelp.GetInstance().airplaneData.airplaneYSpeedMax.Add(float.Parse(currData[8].Trim(), CultureInfo.InvariantCulture));
+                        GameHelp.GetInstance().bulletData.bulletSpeed.Add(float.Parse(currData[9].Trim(), CultureInfo.InvariantCulture));
+                        GameHelp.GetInstance().propData.propXSpeedMin.Add(float.Parse(currData[10].Trim(), CultureInfo.InvariantCulture));
+                        GameHelp.GetInstance().propData.propXSpeedMax.Add(float.Parse(currData[11].Trim(), CultureInfo.InvariantCulture));
+                        GameHelp.GetInstance().propData.propYSpeedMin.Add(float.Parse(currData[12].Trim(), CultureInfo.InvariantCulture));
+                        GameHelp.GetInstance().propData.propYSpeedMax.Add(float.Parse(currData[13].Trim(), CultureInfo.InvariantCulture));
                     }
                 }
             }
@@ -227,15 +230,15 @@ public class GameBeginMain : MonoBehaviour
 
                         if (j == 1)
                         {
-                            GameHelp.GetInstance().airplaneData.smallAirplaneAttackValue = float.Parse(currData[1].Trim());
+                            GameHelp.GetInstance().airplaneData.smallAirplaneAttackValue = float.Parse(currData[1].Trim(), CultureInfo.InvariantCulture);
                         }
                         if (j == 2)
                         {
-                            GameHelp.GetInstance().airplaneData.midAirplaneAttackValue = float.Parse(currData[1].Trim());
+                            GameHelp.GetInstance().airplaneData.midAirplaneAttackValue = float.Parse(currData[1].Trim(), CultureInfo.InvariantCulture);
                         }
                         if (j == 3)
                         {
-                            GameHelp.GetInstance().airplaneData.bigAirplaneAttackValue = float.Parse(currData[1].Trim());
+                            GameHelp.GetInstance().airplaneData.bigAirplaneAttackValue = float.Parse(currData[1].Trim(), CultureInfo.InvariantCulture);
                         }
                     }
                 }

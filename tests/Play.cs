@@ -105,14 +105,14 @@ public sealed class Session : IDisposable
     readonly Process process;
     readonly StringBuilder output = new StringBuilder();
 
-    public Session(int port, string device, string screen = "1080x1920")
+    public Session(int port, string device, string screen = "1080x1920", string hostFolder = null)
     {
         ProcessStartInfo start = new ProcessStartInfo("dotnet")
         {
             RedirectStandardInput = true, RedirectStandardOutput = true, RedirectStandardError = true,
             StandardOutputEncoding = Encoding.UTF8, UseShellExecute = false,
         };
-        foreach (string a in new[] { Path.Combine(AppContext.BaseDirectory, "Host.dll"), "--server", "127.0.0.1:" + port, "--device", device, "--screen", screen })
+        foreach (string a in new[] { Path.Combine(hostFolder ?? AppContext.BaseDirectory, "Host.dll"), "--server", "127.0.0.1:" + port, "--device", device, "--screen", screen })
             start.ArgumentList.Add(a);
         process = Process.Start(start);
         process.OutputDataReceived += (_, e) => { if (e.Data != null) lock (output) output.Append(e.Data).Append('\n'); };

@@ -34,6 +34,25 @@ public class StartTests : IClassFixture<ServerStandIn>
     }
 
     [Fact]
+    public void AMissingTableLeavesTheOthersToTheirOwnParsers()
+    {
+        string folder = Directory.CreateTempSubdirectory().FullName;
+        string data = Directory.CreateDirectory(Path.Combine(folder, "assets", "PlayerData")).FullName;
+        foreach (string file in Directory.GetFiles(AppContext.BaseDirectory))
+            File.Copy(file, Path.Combine(folder, Path.GetFileName(file)));
+        foreach (string file in Directory.GetFiles(Path.Combine(AppContext.BaseDirectory, "assets", "PlayerData")))
+            if (Path.GetFileName(file) != "Prop.csv") File.Copy(file, Path.Combine(data, Path.GetFileName(file)));
+        using (Session s = new Session(server.Port, Device(), hostFolder: folder))
+        {
+            string output = s.Do("wait 1", "show");
+            Assert.Contains("Prop.csv", output);
+            Assert.Contains("游戏总关卡:6", output);
+            Assert.Contains("== scene GameRegister", output);
+        }
+        Directory.Delete(folder, true);
+    }
+
+    [Fact]
     public void HeartbeatEverySixtySecondsAfterLogin()
     {
         string device = Device();
