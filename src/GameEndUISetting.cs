@@ -66,17 +66,13 @@ public class GameEndUISetting : MonoBehaviour {
         int middleNum = (currLevel - bigNum * 100) / 10;
         int smallNum = currLevel - bigNum * 100 - middleNum * 10;
         // Below 100 the hundreds slot is hidden and the tens slot is shown even when it is 0;
-        // these slots are never switched back on here.
+        // from 100 up all three slots show.
         if (bigNum <= 0) {
             currLevelList[0].gameObject.SetActive(false);
             currLevelList[1].gameObject.SetActive(true);
         } else {
-            // At 100 or above with a zero tens digit, both leading slots are hidden, so 105 shows
-            // only its units digit.
-            if (middleNum <= 0) {
-                currLevelList[0].gameObject.SetActive(false);
-                currLevelList[1].gameObject.SetActive(false);
-            }
+            currLevelList[0].gameObject.SetActive(true);
+            currLevelList[1].gameObject.SetActive(true);
         }
         currLevelList[2].gameObject.SetActive(true);
         currLevelList[0].sprite = NumSpriteManager.inatance.GetLevelNum(bigNum);
@@ -93,10 +89,8 @@ public class GameEndUISetting : MonoBehaviour {
             preLevelList[0].gameObject.SetActive(false);
             preLevelList[1].gameObject.SetActive(true);
         } else {
-            if (middleNum <= 0) {
-                preLevelList[0].gameObject.SetActive(false);
-                preLevelList[1].gameObject.SetActive(false);
-            }
+            preLevelList[0].gameObject.SetActive(true);
+            preLevelList[1].gameObject.SetActive(true);
         }
         preLevelList[2].gameObject.SetActive(true);
         preLevelList[0].sprite = NumSpriteManager.inatance.GetLevelNum(bigNum);
@@ -119,10 +113,8 @@ public class GameEndUISetting : MonoBehaviour {
             nextLevelList[0].gameObject.SetActive(false);
             nextLevelList[1].gameObject.SetActive(true);
         } else {
-            if (middleNum <= 0) {
-                nextLevelList[0].gameObject.SetActive(false);
-                nextLevelList[1].gameObject.SetActive(false);
-            }
+            nextLevelList[0].gameObject.SetActive(true);
+            nextLevelList[1].gameObject.SetActive(true);
         }
         nextLevelList[2].gameObject.SetActive(true);
         nextLevelList[0].sprite = NumSpriteManager.inatance.GetLevelNum(bigNum);

@@ -83,13 +83,13 @@ public class GameSelectLevelMain : MonoBehaviour {
         int level3 = maxLevel - (level1 * 100) - (level2 * 10);
 
         // Below 100 the hundreds digit is hidden and the tens digit is kept, so 7 displays as
-        // "07".
+        // "07"; from 100 up all three digits show.
         if (level1 <= 0) {
             maxLevelImgUI[0].gameObject.SetActive(false);
             maxLevelImgUI[1].gameObject.SetActive(true);
-        }else if(level2 <= 0) {
-            maxLevelImgUI[0].gameObject.SetActive(false);
-            maxLevelImgUI[1].gameObject.SetActive(false);
+        }else {
+            maxLevelImgUI[0].gameObject.SetActive(true);
+            maxLevelImgUI[1].gameObject.SetActive(true);
         }
         maxLevelImgUI[2].gameObject.SetActive(true);
 

@@ -55,6 +55,9 @@ public class MenuTests : IClassFixture<ServerStandIn>
         Assert.StartsWith("GameSelectLevel", shows[1]);
         Assert.Contains("闯关模式-当前选择的关卡:2", output);
         Assert.StartsWith("GameLoading", shows[2]);
+        using ScriptedServer high = new ScriptedServer(_ => (200, Login(105, 3)));
+        string board = LastShow(Host(high.Port, Device(), new[] { "wait 1", "click ClickChallengeModeBtn", "wait 1", "show" }));
+        Assert.Contains("maxLevelImgUI0 sprite=num1\n  maxLevelImgUI1 sprite=num0\n  maxLevelImgUI2 sprite=num5", board);
     }
 
     [Fact]
