@@ -15,7 +15,7 @@ public class PropSignUISetting : MonoBehaviour
     void Start()
     {
         xMoveSpeed = UnityEngine.Random.Range(GameHelp.GetInstance().propData.propXSpeedMin[GameHelp.GetInstance().currLevel], GameHelp.GetInstance().propData.propXSpeedMax[GameHelp.GetInstance().currLevel]);
-        yMoveSpeed = UnityEngine.Random.Range(GameHelp.GetInstance().propData.propXSpeedMin[GameHelp.GetInstance().currLevel], GameHelp.GetInstance().propData.propYSpeedMax[GameHelp.GetInstance().currLevel]);
+        yMoveSpeed = UnityEngine.Random.Range(GameHelp.GetInstance().propData.propYSpeedMin[GameHelp.GetInstance().currLevel], GameHelp.GetInstance().propData.propYSpeedMax[GameHelp.GetInstance().currLevel]);
         limitUpPos = UIManager.instance.canvasSize.y / 2 - GameHelp.GetInstance().propData.propSize.y / 2;
         limitDownPos = -UIManager.instance.canvasSize.y / 2 - GameHelp.GetInstance().propData.propSize.y / 2;
         limitLeftPos = GameHelp.GetInstance().propData.propLimitLeftPos;

@@ -127,6 +127,27 @@ public class GameTests : IClassFixture<ServerStandIn>
         Assert.Equal(1, Count(s.Do("wait 1.5", "show"), "hp_empty"));
     }
 
+    [Fact]
+    public void PropsFallNoSlowerThanTheirRowsLeastSpeed()
+    {
+        using Session s = server.Game(3, then: new[] { "wait 16" });
+        Dictionary<string, float> before = new Dictionary<string, float>();
+        int falls = 0;
+        for (int i = 0; i < 60; i++)
+        {
+            Dictionary<string, float> now = s.Do("wait 0.5", "show").Split('\n').Select(l => l.Trim()).Where(l => l.StartsWith("Prop_"))
+                .GroupBy(l => l.Split('(')[0]).Where(g => g.Count() == 1).ToDictionary(g => g.Key, g => Pos(g.Single(), "Prop_").Value.y);
+            foreach (var (prop, y) in now)
+            {
+                if (!before.TryGetValue(prop, out float y0) || y0 < y) continue;
+                Assert.True(y0 - y >= 49, prop + " fell " + (y0 - y) + " in 0.5 s, below the row's 100 a second");
+                falls++;
+            }
+            before = now;
+        }
+        Assert.True(falls > 0);
+    }
+
     static readonly Dictionary<string, string> BuffNames = new Dictionary<string, string>
     {
         ["MiddleAirplaneBuff"] = "中级飞机", ["HighAirplaneBuff"] = "高级飞机", ["TwinAirplaneBuff"] = "双子飞机",
