@@ -77,9 +77,8 @@ public class GameTip : MonoBehaviour
         else
         {
             exitBtn.gameObject.SetActive(false);
-            // Every state other than ApplicateQuit hides both buttons, so a Normal tip has no
-            // button of its own to close it.
-            sureBtn.gameObject.SetActive(false);
+            // A Normal tip stays until its sure button is clicked; an AutoDestory tip has no button.
+            sureBtn.gameObject.SetActive(tipState == GameTipState.Normal);
         }
 
         if (tipState == GameTipState.AutoDestory)
