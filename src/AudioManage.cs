@@ -111,6 +111,7 @@ public class AudioManage : MonoBehaviour
                 audioSource.loop = false;
                 audioSource.clip = audioDic[type];
                 audioSource.volume = volume;
+                audioSource.pitch = pitch;
                 audioSource.Play();
 
                 // The child is destroyed after one clip length, so a null clip throws here after
@@ -120,8 +121,6 @@ public class AudioManage : MonoBehaviour
         }
         else
         {
-            // The immediate path ignores pitch, while this delayed path also ignores it, so pitch
-            // never takes effect for one-shot sounds.
             StartCoroutine(PlayOnceAudioDelay(type, delayTime, volume, pitch, false));
         }
     }
@@ -143,6 +142,7 @@ public class AudioManage : MonoBehaviour
             audioSource.loop = false;
             audioSource.clip = audioDic[type];
             audioSource.volume = volume;
+            audioSource.pitch = pitch;
             audioSource.Play();
 
             Destroy(go, audioSource.clip.length);
@@ -169,6 +169,7 @@ public class AudioManage : MonoBehaviour
                     audioSource.loop = true;
                     audioSource.clip = audioDic[type];
                     audioSource.volume = volume;
+                    audioSource.pitch = pitch;
                     audioSource.Play();
                     // The source stays registered for the manager's lifetime; StopLoopAudio stops
                     // it but never removes the entry.
@@ -182,13 +183,13 @@ public class AudioManage : MonoBehaviour
                 {
                     audioSource.loop = true;
                     audioSource.volume = volume;
+                    audioSource.pitch = pitch;
                     audioSource.Play();
                 }
             }
         }
         else
         {
-            // Unlike the immediate path, the delayed path applies pitch as well.
             StartCoroutine(PlayLoopAudioDelay(type, delayTime, volume, pitch));
         }
     }

@@ -68,6 +68,7 @@ public class FaceMotionMain : MonoBehaviour
                 return;
             }
 
+            faceInfo = null;
             // With several faces, the one whose landmarks 36 and 45 lie farthest apart is taken as
             // the nearest player.
             if (num > 1)
@@ -88,8 +89,6 @@ public class FaceMotionMain : MonoBehaviour
             }
             else
             {
-                // With one face that is not flagged as detected, faceInfo keeps its previous
-                // value, which may be null and so throws below.
                 for (int i = 0; i < num; ++i)
                 {
                     if (fd.faceInfo[i].isDetected)
@@ -97,6 +96,10 @@ public class FaceMotionMain : MonoBehaviour
                         faceInfo = fd.faceInfo[i];
                     }
                 }
+            }
+            if (faceInfo == null)
+            {
+                return;
             }
 
             //0~51

@@ -277,6 +277,10 @@ public class GameMain : MonoBehaviour {
     void GameLevelUpdate()
     {
         SetLevelEnd();
+        if (currState == GameState.LevelEnd)
+        {
+            return;
+        }
         SetVirusCountSlider();
         CreateProp();
 
@@ -333,10 +337,10 @@ public class GameMain : MonoBehaviour {
                     if (allVirus.Count < crazyScreenVirusCount) {
                         float randomNum = Random.value;
                         int virusNum = -1;
-                        for (int i = 0; i < createVirusNormalProb.Length; i++)
+                        for (int i = 0; i < createVirusCrazyProb.Length; i++)
                         {
-                            float lastProb = (i == 0) ? -1f : createVirusNormalProb[i - 1];
-                            if (randomNum > lastProb && randomNum <= createVirusNormalProb[i])
+                            float lastProb = (i == 0) ? -1f : createVirusCrazyProb[i - 1];
+                            if (randomNum > lastProb && randomNum <= createVirusCrazyProb[i])
                             {
                                 virusNum = i;
                                 break;
@@ -603,6 +607,7 @@ public class GameMain : MonoBehaviour {
                         }
                         StartCoroutine(LoadScene("GameSelectLevel"));
                     }
+                    setTimerReady.phase++;
                     break;
             }
         }
