@@ -42,7 +42,7 @@ public class EnergySliderUISetting : MonoBehaviour {
 		this.currValue++;
 		// Example: 5 of 20 units gives 0.25. The value is capped at 1 so extra hits leave the
 		// gauge full.
-		this.targetValue = (float)currValue / (float)totalValue;
+		this.targetValue = (float)currValue / totalValue;
 		targetValue = targetValue > 1 ? 1 : targetValue;
 
 		// 满了

@@ -35,7 +35,7 @@ public class GameBeginMain : MonoBehaviour
         Screen.sleepTimeout = -1;              //设置休眠为-1（手机屏幕常亮）
         GameHelp.playerImgGrop = playerImgGrop;
 
-        float currScreenRatio = (float)Screen.width / (float)Screen.height;
+        float currScreenRatio = (float)Screen.width / Screen.height;
         float[] standardScreenRatios = new float[] { 768f / 1664, 1080f / 1920f };
         float currErrorDistance = 100f;
         int iphoneX_18x39 = -1;
@@ -44,7 +44,7 @@ public class GameBeginMain : MonoBehaviour
             if (Mathf.Abs(currScreenRatio - standardScreenRatios[i]) <= currErrorDistance)
             {
                 iphoneX_18x39 = i;
-                currErrorDistance = Mathf.Abs(Mathf.Abs(currScreenRatio - standardScreenRatios[i]));
+                currErrorDistance = Mathf.Abs(currScreenRatio - standardScreenRatios[i]);
             }
         }
         if (iphoneX_18x39 == 0)
@@ -157,7 +157,7 @@ public class GameBeginMain : MonoBehaviour
                         var currData = readDataName[j].Split(',');
                         VirusNormalCreateProb value = new VirusNormalCreateProb();
                         value.createCount = int.Parse(currData[7].Trim());
-                        value.isHasSuperVirus = currData[6].Trim() == "1" ? true : false;
+                        value.isHasSuperVirus = currData[6].Trim() == "1";
                         value.allVirusProb = new float[] { float.Parse(currData[1].Trim(), CultureInfo.InvariantCulture), float.Parse(currData[2].Trim(), CultureInfo.InvariantCulture), float.Parse(currData[3].Trim(), CultureInfo.InvariantCulture), float.Parse(currData[4].Trim(), CultureInfo.InvariantCulture), float.Parse(currData[5].Trim(), CultureInfo.InvariantCulture) };
                         GameHelp.GetInstance().virusData.allVirusNormalCreateProb.Add(value);
                     }

@@ -62,7 +62,7 @@ public class GameEndUISetting : MonoBehaviour {
             leftIcon.gameObject.SetActive(true);
         }
         //当前关卡
-        int bigNum = (int)(currLevel / 100f);
+        int bigNum = currLevel / 100;
         int middleNum = (currLevel - bigNum * 100) / 10;
         int smallNum = currLevel - bigNum * 100 - middleNum * 10;
         // Below 100 the hundreds slot is hidden and the tens slot is shown even when it is 0;
@@ -82,7 +82,7 @@ public class GameEndUISetting : MonoBehaviour {
         // For level 1 this gives 0, whose digits are set even though its panel is hidden.
         int preLevel = currLevel - 1;
         //上一个关卡
-        bigNum = (int)(preLevel / 100f);
+        bigNum = preLevel / 100;
         middleNum = (preLevel - bigNum * 100) / 10;
         smallNum = preLevel - bigNum * 100 - middleNum * 10;
         if (bigNum <= 0) {
@@ -106,7 +106,7 @@ public class GameEndUISetting : MonoBehaviour {
             nextLevelPanel.gameObject.SetActive(true);
             rightIcon.gameObject.SetActive(true);
         }
-        bigNum = (int)(nextLevel / 100f);
+        bigNum = nextLevel / 100;
         middleNum = (nextLevel - bigNum * 100) / 10;
         smallNum = nextLevel - bigNum * 100 - middleNum * 10;
         if (bigNum <= 0) {

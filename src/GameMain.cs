@@ -11,7 +11,7 @@ public class GameMain : MonoBehaviour {
 
     public static GameMain instance;
 
-    [HeaderAttribute("游戏参数")]
+    [Header("游戏参数")]
     public bool isEnd = false;
     [HideInInspector]
     public int hp = 3;
@@ -20,7 +20,7 @@ public class GameMain : MonoBehaviour {
     int coinCount;
     public float reLifeLastTime = 5f;
 
-    [HeaderAttribute("飞机")]
+    [Header("飞机")]
     public AirplaneSetting aipPlanePrefab;
     [HideInInspector]
     public AirplaneSetting aipPlane;
@@ -635,7 +635,7 @@ public class GameMain : MonoBehaviour {
 	//设置病毒生成的进度条
 	void SetVirusCountSlider()
 	{
-        UIManager.instance.virusCountUI.SetVirusCount((float)(createVirusNormalData.createCount - killVirusCount) / (float)createVirusNormalData.createCount);
+        UIManager.instance.virusCountUI.SetVirusCount((float)(createVirusNormalData.createCount - killVirusCount) / createVirusNormalData.createCount);
 	}
 
 	//娱乐模式增加难度
@@ -658,7 +658,7 @@ public class GameMain : MonoBehaviour {
     }    
 
     #region 生成障碍物,通过玩家情况生成
-    [HeaderAttribute("病毒")]
+    [Header("病毒")]
     public VirusSetting[] virusPrefab;
 
     public void CreateVirus(int virus, int hp, Vector3 creatPos, float splitProb, float addHpProb, VirusSetting.CreateVirusWay createWay = VirusSetting.CreateVirusWay.ControlCreate, bool isCrazyMode = false)
@@ -739,11 +739,11 @@ public class GameMain : MonoBehaviour {
     #endregion
 
     #region 生成道具
-    [HeaderAttribute("道具")]
+    [Header("道具")]
     public PropSignUISetting[] gamePropPrefab;
     public GameBuffSetting gameBuffPrefab;
 
-    [HeaderAttribute("游戏特效")]
+    [Header("游戏特效")]
     public GameObject[] hitVirusEffect;
 
     GamePropCount propData = new GamePropCount();

@@ -78,7 +78,7 @@ public class GameSelectLevelMain : MonoBehaviour {
     void SetHistoryMaxLevel(int maxLevel) {
         // Splits the value into hundreds, tens and ones, e.g. 125 gives 1, 2, 5. numList is
         // indexed by digit, so maxLevel must stay within 0..999.
-        int level1 = (int)(maxLevel / 100.0f);
+        int level1 = maxLevel / 100;
         int level2 = (maxLevel - level1 * 100) / 10;
         int level3 = maxLevel - (level1 * 100) - (level2 * 10);
 

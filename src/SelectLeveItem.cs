@@ -35,7 +35,7 @@ public class SelectLeveItem : MonoBehaviour {
         levelIndex = levelNum;
 
         // 三位数显示: 百位为0则关闭百位显示;十位为0，则关闭十位显示
-        int level1 = (int)(levelNum / 100.0f);
+        int level1 = levelNum / 100;
         // Digits for display, e.g. 47 gives 0, 4, 7. levelNum must stay within 0..999 to index
         // numList.
         int level2 = (levelNum - level1 * 100) / 10;

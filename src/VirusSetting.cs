@@ -228,7 +228,7 @@ public class VirusSetting : MonoBehaviour
             GameMain.instance.allVirus.Remove(this);
 
             #region //创建金币
-            GameMain.instance.AddCoin((int)(this.hp/100));
+            GameMain.instance.AddCoin(this.hp/100);
             #endregion
 
             #region//创建子病毒
@@ -313,7 +313,7 @@ public class VirusSetting : MonoBehaviour
             {
                 this.addHpEffect.gameObject.SetActive(false);
             }
-            this.currHp += (int)(this.currHp / 15);
+            this.currHp += this.currHp / 15;
             this.currHp = Mathf.Min(hp, this.currHp);
             hpTimer.Set(0.25f);
         }
@@ -374,7 +374,7 @@ public class VirusSetting : MonoBehaviour
                         kind = 0;
                         break;
                 }
-                GameObject temp1 = (GameObject)Instantiate(GameMain.instance.hitVirusEffect[kind]);
+                GameObject temp1 = Instantiate(GameMain.instance.hitVirusEffect[kind]);
                 temp1.transform.localPosition = tt.ClosestPointOnBounds(transform.position);
                 temp1.transform.localPosition += new Vector3(0f, 0, -0.1f);
                 Destroy(temp1.gameObject, 2f);
@@ -468,7 +468,7 @@ public class VirusSetting : MonoBehaviour
                         kind = 0;
                         break;
                 }
-                GameObject temp1 = (GameObject)Instantiate(GameMain.instance.hitVirusEffect[kind]);
+                GameObject temp1 = Instantiate(GameMain.instance.hitVirusEffect[kind]);
                 temp1.transform.localPosition = this.transform.position;
                 temp1.transform.localPosition += new Vector3(0f, 0, -0.1f);
                 Destroy(temp1.gameObject, 2f);

@@ -30,7 +30,7 @@ public class faceMotinGameScript : MonoBehaviour
 		if (curTime > lastUpdateTime)      //每帧过一次
 		{
 			lastUpdateTime = curTime;
-			float count = fd.numOfFaceDetected;
+			int count = fd.numOfFaceDetected;
 
 			for (int i = 0; i < count; i++)
 			{
