@@ -239,8 +239,7 @@ public class GameHelp
     {
         // This constant is combined with GetAddRenderScale in FaceMotionMain to scale face
         // coordinates.
-        float addScale = 2.2403998f;
-        return addScale;
+        return 2.2403998f;
     }
 
     /// <summary>

@@ -48,7 +48,6 @@ public class UIManager : MonoBehaviour
         this.bgUI.GetComponent<RectTransform>().sizeDelta = this.canvasSize;
         this.maskUI.GetComponent<RectTransform>().sizeDelta = this.canvasSize;
         screenShotBtnUI.onClick.AddListener(ScreenRecordingMain.instance.ClickClickScreenShotBtn);
-        GameType currGameType = GameHelp.GetInstance().currGameType;
     }
 
     // Update is called once per frame
@@ -128,7 +127,6 @@ public class UIManager : MonoBehaviour
         {
             GameMain.instance.FaceMotionClose();
         }
-        GameType currGameType = GameHelp.GetInstance().currGameType;
         GameMain.instance.StartCoroutine(GameMain.instance.LoadScene("GameMenu"));
     }
 
