@@ -167,7 +167,7 @@ static partial class Scenes
         ui.guide = Go("guide", c);
         Add<Animator>("guideAnim", ui.guide.transform);
         ui.loadingMask = Go("loadingMask", c, false);
-        ui.screenShotBtnUI = Button("ClickClickScreenShotBtn", c, null, null);
+        ui.screenShotBtnUI = Button("ClickScreenShotBtn", c, null, null);
         ui.screenShotBtnUI.image.sprite = Sprite("record_idle");
         Image("screenShotTip", ui.screenShotBtnUI.transform, "record_tip");
         ui.exitBtnUI = Button(c, ui, "ClickExitBtn");

@@ -487,10 +487,10 @@ public class AirplaneSetting : MonoBehaviour
         // The death effect is moved onto the canvas before this plane is destroyed, so it survives
         // the plane.
         deadEffect.transform.SetParent(UIManager.instance.canvas.transform);
-        var deleToDestory = deadEffect.GetComponent<DelayDestroy>();
-        if (deleToDestory)
+        var delayDestroy = deadEffect.GetComponent<DelayDestroy>();
+        if (delayDestroy)
         {
-            deleToDestory.SetDelayFalse(2f);
+            delayDestroy.SetDelayDestroy(2f);
         }
         // Buffs are removed before the plane goes away.
         for (int i = 0; i < allBuff.Count; i++)
@@ -536,7 +536,7 @@ public class AirplaneSetting : MonoBehaviour
                 allAirplane[i].bulletTime.Set(2.2f);
                 iTween.ShakePosition(Camera.main.gameObject , new Vector3(0.15f, 0.15f , 0.15f) , 2.2f);
 
-                StartCoroutine(SharkPhone(1.5f));
+                StartCoroutine(ShakePhone(1.5f));
                 UIManager.instance.energySliderUI.ResetEnergySlider();
                 if (allAirplane[i].isCanMove)
                 {
@@ -566,7 +566,7 @@ public class AirplaneSetting : MonoBehaviour
             }
         }
     }
-    private IEnumerator SharkPhone(float delay)
+    private IEnumerator ShakePhone(float delay)
     {
         yield return new WaitForSeconds(delay);
         Handheld.Vibrate();

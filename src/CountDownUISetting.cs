@@ -22,7 +22,7 @@ public class CountDownUISetting : MonoBehaviour {
         for (int i = totalNum; i >= 1; i--)
         {
             AudioManage.instance.PlayOnceAudio(KillVirusMusic.Second, 0, 1, 1);
-            countDownImage.sprite = NumSpriteManager.inatance.GetCountDownNum(i - 1);
+            countDownImage.sprite = NumSpriteManager.instance.GetCountDownNum(i - 1);
             // Each number scales down from 5x over half of its tick.
             iTween.ScaleFrom(this.gameObject, iTween.Hash(
                 "scale", new Vector3(5 , 5 , 5),

@@ -23,7 +23,7 @@ public class DelayDestroy : MonoBehaviour {
     /// <summary>
     /// 设置延迟自我消灭
     /// </summary>
-    public void SetDelayFalse(float durtion) {
+    public void SetDelayDestroy(float durtion) {
         lifeTime = durtion;
 
         // Schedules destruction whether or not autoPlay is set.

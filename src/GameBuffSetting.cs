@@ -92,7 +92,7 @@ public class GameBuffSetting : MonoBehaviour {
                 index = 5;
                 break;
         }
-        var sprite = NumSpriteManager.inatance.GetProbImage(index);
+        var sprite = NumSpriteManager.instance.GetProbImage(index);
         buffTipUI.SetProbTip(sprite, decsStr, buffLastTime);
     }
 }

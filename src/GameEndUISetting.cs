@@ -75,9 +75,9 @@ public class GameEndUISetting : MonoBehaviour {
             currLevelList[1].gameObject.SetActive(true);
         }
         currLevelList[2].gameObject.SetActive(true);
-        currLevelList[0].sprite = NumSpriteManager.inatance.GetLevelNum(bigNum);
-        currLevelList[1].sprite = NumSpriteManager.inatance.GetLevelNum(middleNum);
-        currLevelList[2].sprite = NumSpriteManager.inatance.GetLevelNum(smallNum);
+        currLevelList[0].sprite = NumSpriteManager.instance.GetLevelNum(bigNum);
+        currLevelList[1].sprite = NumSpriteManager.instance.GetLevelNum(middleNum);
+        currLevelList[2].sprite = NumSpriteManager.instance.GetLevelNum(smallNum);
 
         // For level 1 this gives 0, whose digits are set even though its panel is hidden.
         int preLevel = currLevel - 1;
@@ -93,9 +93,9 @@ public class GameEndUISetting : MonoBehaviour {
             preLevelList[1].gameObject.SetActive(true);
         }
         preLevelList[2].gameObject.SetActive(true);
-        preLevelList[0].sprite = NumSpriteManager.inatance.GetLevelNum(bigNum);
-        preLevelList[1].sprite = NumSpriteManager.inatance.GetLevelNum(middleNum);
-        preLevelList[2].sprite = NumSpriteManager.inatance.GetLevelNum(smallNum);
+        preLevelList[0].sprite = NumSpriteManager.instance.GetLevelNum(bigNum);
+        preLevelList[1].sprite = NumSpriteManager.instance.GetLevelNum(middleNum);
+        preLevelList[2].sprite = NumSpriteManager.instance.GetLevelNum(smallNum);
 
         int nextLevel = currLevel + 1;
         //下一个关卡
@@ -117,9 +117,9 @@ public class GameEndUISetting : MonoBehaviour {
             nextLevelList[1].gameObject.SetActive(true);
         }
         nextLevelList[2].gameObject.SetActive(true);
-        nextLevelList[0].sprite = NumSpriteManager.inatance.GetLevelNum(bigNum);
-        nextLevelList[1].sprite = NumSpriteManager.inatance.GetLevelNum(middleNum);
-        nextLevelList[2].sprite = NumSpriteManager.inatance.GetLevelNum(smallNum);
+        nextLevelList[0].sprite = NumSpriteManager.instance.GetLevelNum(bigNum);
+        nextLevelList[1].sprite = NumSpriteManager.instance.GetLevelNum(middleNum);
+        nextLevelList[2].sprite = NumSpriteManager.instance.GetLevelNum(smallNum);
     }
 
     /// <summary>
@@ -135,7 +135,7 @@ public class GameEndUISetting : MonoBehaviour {
     }
 
     private void SetFailPanel(int time) {
-        relifeTime.sprite = NumSpriteManager.inatance.GetRelifeNum(time);
+        relifeTime.sprite = NumSpriteManager.instance.GetRelifeNum(time);
     }
 
     public void SetResult(bool isWin) {

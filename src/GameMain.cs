@@ -481,7 +481,7 @@ public class GameMain : MonoBehaviour {
                     //如果正在截屏则暂停截屏
                     if (ScreenRecordingMain.instance.currScreenShot == ScreenRecordingMain.ScreenShotState.BeginScreenShot)
                     {
-                        ScreenRecordingMain.instance.ClickClickScreenShotBtn();
+                        ScreenRecordingMain.instance.ClickScreenShotBtn();
                     }
 
                     //判断是否为挑战模式

@@ -25,11 +25,11 @@ public class HpUISetting : MonoBehaviour
         {
             if (i < hp)
             {
-                hpList[i].sprite=NumSpriteManager.inatance.GetHpImage(0);
+                hpList[i].sprite=NumSpriteManager.instance.GetHpImage(0);
             }
             else
             {
-                hpList[i].sprite = NumSpriteManager.inatance.GetHpImage(1);
+                hpList[i].sprite = NumSpriteManager.instance.GetHpImage(1);
             }
         }
         if (isPunch)

@@ -2,7 +2,7 @@ using UnityEngine;
 
 public class NumSpriteManager : MonoBehaviour
 {
-    public static NumSpriteManager inatance;
+    public static NumSpriteManager instance;
 
     public Sprite[] hp;
     public Sprite[] countDownNum;
@@ -12,7 +12,7 @@ public class NumSpriteManager : MonoBehaviour
 
     private void Awake()
     {
-        inatance = this;
+        instance = this;
     }
     void Start()
     {

@@ -64,7 +64,7 @@ public class ScreenRecordingMain : MonoBehaviour
     /// <summary>
     /// 录屏操作
     /// </summary>
-    public void ClickClickScreenShotBtn()
+    public void ClickScreenShotBtn()
     {
         // Null and EndScreenShot both start a recording, so the button toggles.
         if (currScreenShot != ScreenShotState.BeginScreenShot)

@@ -47,7 +47,7 @@ public class UIManager : MonoBehaviour
         this.canvasOffset = new Vector2(canvas.transform.position.x, canvas.transform.position.y);
         this.bgUI.GetComponent<RectTransform>().sizeDelta = this.canvasSize;
         this.maskUI.GetComponent<RectTransform>().sizeDelta = this.canvasSize;
-        screenShotBtnUI.onClick.AddListener(ScreenRecordingMain.instance.ClickClickScreenShotBtn);
+        screenShotBtnUI.onClick.AddListener(ScreenRecordingMain.instance.ClickScreenShotBtn);
     }
 
     // Update is called once per frame

@@ -272,7 +272,7 @@ public class VirusSetting : MonoBehaviour
             #region//杀死怪物后产生爆炸效果
             boomEffect.gameObject.SetActive(true);
             boomEffect.transform.SetParent(UIManager.instance.canvas.transform);
-            boomEffect.SetDelayFalse(3);
+            boomEffect.SetDelayDestroy(3);
             #endregion
 
             #region //删除

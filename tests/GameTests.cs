@@ -16,7 +16,7 @@ public class GameTests : IClassFixture<ServerStandIn>
         Assert.DoesNotContain("[phone] vibrate", s.Output);
         Assert.Contains("Airplane(Clone) pos=(0, -855)", start);
         Assert.Equal(3, Count(start, "sprite=hp_full"));
-        Assert.Contains("ClickClickScreenShotBtn sprite=record_idle [button]\n    screenShotTip", start);
+        Assert.Contains("ClickScreenShotBtn sprite=record_idle [button]\n    screenShotTip", start);
         Assert.Contains("virusCountText text=\"剩余怪物数量: ", start);
         Assert.Contains("loops: Bg\n", start);
         string end = Until(s, "== scene GameMenu", 150);

@@ -12,16 +12,16 @@ public class PhoneTests : IClassFixture<ServerStandIn>
     public void RecordButtonAsksForPermissionsRecordsAndStopsOnASecondClick()
     {
         using Session s = server.Game(3, then: new[] { "wait 16" });
-        string on = s.Do("click ClickClickScreenShotBtn", "wait 0.5", "show");
+        string on = s.Do("click ClickScreenShotBtn", "wait 0.5", "show");
         Assert.Equal(2, Count(on, "程序暂停\n程序唤醒"));
         Assert.Contains("[activity] startRecording: recording on", on);
         Assert.Contains("gameNameUI sprite=game_name", on);
-        Assert.Contains("ClickClickScreenShotBtn sprite=record_on", on);
-        string off = s.Do("click ClickClickScreenShotBtn", "wait 0.5", "show");
+        Assert.Contains("ClickScreenShotBtn sprite=record_on", on);
+        string off = s.Do("click ClickScreenShotBtn", "wait 0.5", "show");
         Assert.Contains("[activity] stopRecording: recording off", off);
         Assert.DoesNotContain("gameNameUI", off);
-        Assert.Contains("ClickClickScreenShotBtn sprite=record_idle", off);
-        string again = s.Do("click ClickClickScreenShotBtn", "wait 0.5");
+        Assert.Contains("ClickScreenShotBtn sprite=record_idle", off);
+        string again = s.Do("click ClickScreenShotBtn", "wait 0.5");
         Assert.DoesNotContain("程序暂停", again);
         Assert.Contains("startRecording", again);
     }
@@ -31,12 +31,12 @@ public class PhoneTests : IClassFixture<ServerStandIn>
     {
         using (Session s = server.Game(3, then: new[] { "wait 16" }))
         {
-            Assert.DoesNotContain("stopRecording", s.Do("click ClickClickScreenShotBtn", "click ClickExitBtn", "wait 59"));
+            Assert.DoesNotContain("stopRecording", s.Do("click ClickScreenShotBtn", "click ClickExitBtn", "wait 59"));
             Assert.Contains("stopRecording", s.Do("wait 1.5"));
         }
         using (Session s = server.Game(3, then: new[] { "wait 16" }))
         {
-            s.Do("click ClickClickScreenShotBtn");
+            s.Do("click ClickScreenShotBtn");
             Until(s, "== scene GameMenu", 150);
             string output = s.Output;
             Assert.InRange(output.IndexOf("stopRecording"), 0, output.IndexOf("玩家游戏通关接口receive"));
@@ -48,7 +48,7 @@ public class PhoneTests : IClassFixture<ServerStandIn>
     {
         using Session s = server.Game(3, then: new[] { "wait 16" });
         string on = s.Do("send ScreenRecordingMain StartRecordingCallBack 1", "wait 0.5", "show");
-        Assert.Contains("ClickClickScreenShotBtn sprite=record_on", on);
+        Assert.Contains("ClickScreenShotBtn sprite=record_on", on);
         Assert.Contains("gameNameUI", on);
         Assert.Contains("info text=\"2\"", s.Do("send ScreenRecordingMain StartRecordingCallBack 2", "wait 0.5", "show"));
         Assert.Contains("info text=\"saved\"", s.Do("send ScreenRecordingMain StopRecordingCallBack saved", "wait 0.5", "show"));
