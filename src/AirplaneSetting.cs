@@ -235,10 +235,10 @@ public class AirplaneSetting : MonoBehaviour
     /// Enum order maps to the indices of threeAirplane, which must hold at least three entries in
     /// the order small, mid, big.
     /// </summary>
-    public void SetCurrentAirPlane(AirplaneKind tt)
+    public void SetCurrentAirPlane(AirplaneKind kind)
     {
         int index = 0;
-        switch (tt)
+        switch (kind)
         {
             case AirplaneKind.SmallAirplane:
                 index = 0;
@@ -330,11 +330,11 @@ public class AirplaneSetting : MonoBehaviour
     /// <summary>
     /// Refreshing a buff resets its duration to the full value instead of adding to the time left.
     /// </summary>
-    public void AddBuffLastTime(PropAddBuff tt , float lastTime)
+    public void AddBuffLastTime(PropAddBuff buffType , float lastTime)
     {
         for (int i = 0; i < allBuff.Count; i++)
         {
-            if (allBuff[i].propAddBuff == tt)
+            if (allBuff[i].propAddBuff == buffType)
             {
                 allBuff[i].buffLastTime = lastTime;
                 allBuff[i].CreateBuffUI();
@@ -345,12 +345,12 @@ public class AirplaneSetting : MonoBehaviour
     /// <summary>
     /// Returns the first buff of that type, or null when there is none.
     /// </summary>
-    public GameBuffSetting ContainOneBuff(PropAddBuff tt)
+    public GameBuffSetting ContainOneBuff(PropAddBuff buffType)
     {
         GameBuffSetting gb = null;
         for (int i = 0; i < allBuff.Count; i++)
         {
-            if (allBuff[i].propAddBuff == tt)
+            if (allBuff[i].propAddBuff == buffType)
             {
                 gb = allBuff[i];
                 break;
@@ -358,11 +358,11 @@ public class AirplaneSetting : MonoBehaviour
         }
         return gb;
     }
-    public void AddBuff(PropAddBuff tt)
+    public void AddBuff(PropAddBuff buffType)
     {
-        GameBuffSetting currBuff = ContainOneBuff(tt);
+        GameBuffSetting currBuff = ContainOneBuff(buffType);
         float lastTime = GameHelp.GetInstance().propData.buffLastTime;
-        switch (tt)
+        switch (buffType)
         {
             // Mid and big plane buffs exclude each other. Picking up one removes the other before
             // this one is refreshed or created.
@@ -379,7 +379,7 @@ public class AirplaneSetting : MonoBehaviour
                 }
                 var gb = Instantiate(GameMain.instance.gameBuffPrefab);
                 gb.buffLastTime = lastTime;
-                gb.propAddBuff = tt;
+                gb.propAddBuff = buffType;
                 gb.CreateBuffUI();
                 allBuff.Add(gb);
                 SetCurrentAirPlane(AirplaneKind.MidAirplane);
@@ -397,7 +397,7 @@ public class AirplaneSetting : MonoBehaviour
                 }
                 var gb1 = Instantiate(GameMain.instance.gameBuffPrefab);
                 gb1.buffLastTime = lastTime;
-                gb1.propAddBuff = tt;
+                gb1.propAddBuff = buffType;
                 gb1.CreateBuffUI();
                 allBuff.Add(gb1);
                 SetCurrentAirPlane(AirplaneKind.BigAirplane);
@@ -410,7 +410,7 @@ public class AirplaneSetting : MonoBehaviour
                 }
                 var gb2 = Instantiate(GameMain.instance.gameBuffPrefab);
                 gb2.buffLastTime = lastTime;
-                gb2.propAddBuff = tt;
+                gb2.propAddBuff = buffType;
                 gb2.CreateBuffUI();
                 allBuff.Add(gb2);
                 AddTwinAirPlane();
@@ -423,7 +423,7 @@ public class AirplaneSetting : MonoBehaviour
                 }
                 var gb3 = Instantiate(GameMain.instance.gameBuffPrefab);
                 gb3.buffLastTime = lastTime;
-                gb3.propAddBuff = tt;
+                gb3.propAddBuff = buffType;
                 gb3.CreateBuffUI();
                 allBuff.Add(gb3);
                 break;
@@ -435,7 +435,7 @@ public class AirplaneSetting : MonoBehaviour
                 }
                 var gb4 = Instantiate(GameMain.instance.gameBuffPrefab);
                 gb4.buffLastTime = lastTime;
-                gb4.propAddBuff = tt;
+                gb4.propAddBuff = buffType;
                 gb4.CreateBuffUI();
                 allBuff.Add(gb4);
                 break;
@@ -447,7 +447,7 @@ public class AirplaneSetting : MonoBehaviour
                 }
                 var gb5 = Instantiate(GameMain.instance.gameBuffPrefab);
                 gb5.buffLastTime = lastTime;
-                gb5.propAddBuff = tt;
+                gb5.propAddBuff = buffType;
                 gb5.CreateBuffUI();
                 allBuff.Add(gb5);
                 // The weaken buff acts once on the viruses present at pickup; viruses that spawn
@@ -461,14 +461,14 @@ public class AirplaneSetting : MonoBehaviour
     }
     #endregion
     #region 碰撞检测
-    void OnTriggerEnter(Collider tt)
+    void OnTriggerEnter(Collider other)
     {
         if (GameMain.instance.isEnd) return;
         // The prop object is destroyed even when it has no PropSignUISetting component.
-        if (tt.tag == "Buff")
+        if (other.tag == "Buff")
         {
-            Debug.Log(this.transform.name + "获得道具: " + tt.gameObject.name);
-            var prop = tt.GetComponent<PropSignUISetting>();
+            Debug.Log(this.transform.name + "获得道具: " + other.gameObject.name);
+            var prop = other.GetComponent<PropSignUISetting>();
             if (prop)
             {
                 AudioManage.instance.PlayOnceAudio(KillVirusMusic.EatProp, 0 ,1 ,1);
@@ -476,7 +476,7 @@ public class AirplaneSetting : MonoBehaviour
                 AddBuff(prop.addBuff);
                 GameMain.instance.allPropList.Remove(prop);
             }
-            Destroy(tt.gameObject);
+            Destroy(other.gameObject);
         }
     }
     #endregion

@@ -38,16 +38,16 @@ public class GameBeginMain : MonoBehaviour
         float currScreenRatio = (float)Screen.width / Screen.height;
         float[] standardScreenRatios = new float[] { 768f / 1664, 1080f / 1920f };
         float currErrorDistance = 100f;
-        int iphoneX_18x39 = -1;
+        int nearestRatioIndex = -1;
         for (int i = 0; i < standardScreenRatios.Length; i++)
         {
             if (Mathf.Abs(currScreenRatio - standardScreenRatios[i]) <= currErrorDistance)
             {
-                iphoneX_18x39 = i;
+                nearestRatioIndex = i;
                 currErrorDistance = Mathf.Abs(currScreenRatio - standardScreenRatios[i]);
             }
         }
-        if (iphoneX_18x39 == 0)
+        if (nearestRatioIndex == 0)
         {
             GameHelp.GetInstance().currScreenResolution = ScreenResolution.IphoneX_18x39;
         }
@@ -131,13 +131,13 @@ public class GameBeginMain : MonoBehaviour
         {
             if (i == 0)
             {
-                var readDataName = playerReadData[0].Split(new string[] { "\r" }, System.StringSplitOptions.RemoveEmptyEntries);
-                for (int j = 1; j < readDataName.Length; j++)
+                var dataLines = playerReadData[0].Split(new string[] { "\r" }, System.StringSplitOptions.RemoveEmptyEntries);
+                for (int j = 1; j < dataLines.Length; j++)
                 {
                     //前面有回车，不是空格
-                    if (readDataName[j].Trim() != "")
+                    if (dataLines[j].Trim() != "")
                     {
-                        var currData = readDataName[j].Split(',');
+                        var currData = dataLines[j].Split(',');
                         VirusHp checkData = new VirusHp();
                         checkData.hpMin = float.Parse(currData[1].Trim(), CultureInfo.InvariantCulture);
                         checkData.hpMax = float.Parse(currData[2].Trim(), CultureInfo.InvariantCulture);
@@ -149,12 +149,12 @@ public class GameBeginMain : MonoBehaviour
             }
             if (i == 1)
             {
-                var readDataName = playerReadData[1].Split(new string[] { "\r" }, System.StringSplitOptions.RemoveEmptyEntries);
-                for (int j = 1; j < readDataName.Length; j++)
+                var dataLines = playerReadData[1].Split(new string[] { "\r" }, System.StringSplitOptions.RemoveEmptyEntries);
+                for (int j = 1; j < dataLines.Length; j++)
                 {
-                    if (readDataName[j].Trim() != "")
+                    if (dataLines[j].Trim() != "")
                     {
-                        var currData = readDataName[j].Split(',');
+                        var currData = dataLines[j].Split(',');
                         VirusNormalCreateProb value = new VirusNormalCreateProb();
                         value.createCount = int.Parse(currData[7].Trim());
                         value.isHasSuperVirus = currData[6].Trim() == "1";
@@ -165,12 +165,12 @@ public class GameBeginMain : MonoBehaviour
             }
             if (i == 2)
             {
-                var readDataName = playerReadData[2].Split(new string[] { "\r" }, System.StringSplitOptions.RemoveEmptyEntries);
-                for (int j = 1; j < readDataName.Length; j++)
+                var dataLines = playerReadData[2].Split(new string[] { "\r" }, System.StringSplitOptions.RemoveEmptyEntries);
+                for (int j = 1; j < dataLines.Length; j++)
                 {
-                    if (readDataName[j].Trim() != "")
+                    if (dataLines[j].Trim() != "")
                     {
-                        var currData = readDataName[j].Split(',');
+                        var currData = dataLines[j].Split(',');
                         VirusCrazyCreateProb value = new VirusCrazyCreateProb();
                         value.createCount = int.Parse(currData[6].Trim());
                         value.allVirusProb = new float[] { float.Parse(currData[1].Trim(), CultureInfo.InvariantCulture), float.Parse(currData[2].Trim(), CultureInfo.InvariantCulture), float.Parse(currData[3].Trim(), CultureInfo.InvariantCulture), float.Parse(currData[4].Trim(), CultureInfo.InvariantCulture), float.Parse(currData[5].Trim(), CultureInfo.InvariantCulture) };
@@ -180,12 +180,12 @@ public class GameBeginMain : MonoBehaviour
             }
             if (i == 3)
             {
-                var readDataName = playerReadData[3].Split(new string[] { "\r" }, System.StringSplitOptions.RemoveEmptyEntries);
-                for (int j = 1; j < readDataName.Length; j++)
+                var dataLines = playerReadData[3].Split(new string[] { "\r" }, System.StringSplitOptions.RemoveEmptyEntries);
+                for (int j = 1; j < dataLines.Length; j++)
                 {
-                    if (readDataName[j].Trim() != "")
+                    if (dataLines[j].Trim() != "")
                     {
-                        var currData = readDataName[j].Split(',');
+                        var currData = dataLines[j].Split(',');
                         GamePropCount value = new GamePropCount();
                         int[] tempPlayerPropCount = new int[] { int.Parse(currData[1].Trim()), int.Parse(currData[2].Trim()), int.Parse(currData[3].Trim()), int.Parse(currData[4].Trim()), int.Parse(currData[5].Trim()), int.Parse(currData[6].Trim()) };
                         value.cratePropTimeMin = float.Parse(currData[7].Trim(), CultureInfo.InvariantCulture);
@@ -197,12 +197,12 @@ public class GameBeginMain : MonoBehaviour
             }
             if (i == 4)
             {
-                var readDataName = playerReadData[4].Split(new string[] { "\r" }, System.StringSplitOptions.RemoveEmptyEntries);
-                for (int j = 1; j < readDataName.Length; j++)
+                var dataLines = playerReadData[4].Split(new string[] { "\r" }, System.StringSplitOptions.RemoveEmptyEntries);
+                for (int j = 1; j < dataLines.Length; j++)
                 {
-                    if (readDataName[j].Trim() != "")
+                    if (dataLines[j].Trim() != "")
                     {
-                        var currData = readDataName[j].Split(',');
+                        var currData = dataLines[j].Split(',');
                         GameHelp.GetInstance().virusData.virusXSpeedMin.Add(float.Parse(currData[1].Trim(), CultureInfo.InvariantCulture));
                         GameHelp.GetInstance().virusData.virusXSpeedMax.Add(float.Parse(currData[2].Trim(), CultureInfo.InvariantCulture));
                         GameHelp.GetInstance().virusData.virusYSpeedMin.Add(float.Parse(currData[3].Trim(), CultureInfo.InvariantCulture));
@@ -221,12 +221,12 @@ public class GameBeginMain : MonoBehaviour
             }
             if (i == 5)
             {
-                var readDataName = playerReadData[5].Split(new string[] { "\r" }, System.StringSplitOptions.RemoveEmptyEntries);
-                for (int j = 1; j < readDataName.Length; j++)
+                var dataLines = playerReadData[5].Split(new string[] { "\r" }, System.StringSplitOptions.RemoveEmptyEntries);
+                for (int j = 1; j < dataLines.Length; j++)
                 {
-                    if (readDataName[j].Trim() != "")
+                    if (dataLines[j].Trim() != "")
                     {
-                        var currData = readDataName[j].Split(',');
+                        var currData = dataLines[j].Split(',');
 
                         if (j == 1)
                         {
@@ -256,11 +256,11 @@ public class GameBeginMain : MonoBehaviour
     {
         yield return new WaitForSeconds(delay);
 
-        WWWForm wWWForm = new WWWForm();
-        wWWForm.AddField("associated_device_code", GameHelp.deviceUniqueIdentifier);
-        wWWForm.AddField("game_type", 1);
+        WWWForm postForm = new WWWForm();
+        postForm.AddField("associated_device_code", GameHelp.deviceUniqueIdentifier);
+        postForm.AddField("game_type", 1);
 
-        WWW www = new WWW("http://" + GameHelp.url + "/api/login", wWWForm);
+        WWW www = new WWW("http://" + GameHelp.url + "/api/login", postForm);
 
         while (!www.isDone)
         {

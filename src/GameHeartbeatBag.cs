@@ -53,11 +53,11 @@ public class GameHeartbeatBag : MonoBehaviour
     {
         yield return new WaitForSeconds(delay);
 
-        WWWForm wWWForm = new WWWForm();
-        wWWForm.AddField("associated_device_code", GameHelp.deviceUniqueIdentifier);
-        wWWForm.AddField("game_type", 1);
+        WWWForm postForm = new WWWForm();
+        postForm.AddField("associated_device_code", GameHelp.deviceUniqueIdentifier);
+        postForm.AddField("game_type", 1);
 
-        WWW www = new WWW("http://" + GameHelp.url + "/api/playerHeartbeat", wWWForm);
+        WWW www = new WWW("http://" + GameHelp.url + "/api/playerHeartbeat", postForm);
 
         while (!www.isDone)
         {

@@ -207,28 +207,28 @@ public class GameHelp
     /// Values from 1000 up are shown in thousands with one truncated decimal, never rounded: 1000
     /// gives "1K", 1250 gives "1.2K" and 1999 gives "1.9K".
     /// </summary>
-    public static string GetScoreString(int temp)
+    public static string GetScoreString(int score)
     {
         // Values below 1000, including negatives, are returned unchanged.
-        if (temp >= 1000)
+        if (score >= 1000)
         {
-            if (temp % 1000 == 0)
+            if (score % 1000 == 0)
             {
-                int value_1 = temp / 1000;
-                return value_1 + "K";
+                int thousands = score / 1000;
+                return thousands + "K";
             }
             else
             {
                 // Integer division truncates the result, for example 12345 / 1000 = 12.
-                int value_1 = temp / 1000;
+                int thousands = score / 1000;
                 // This takes the hundreds digit of the remainder, for example (12345 - 12000) /
                 // 100 = 3, which gives "12.3K".
-                int value_2 = (temp - value_1 * 1000) / 100;
-                return value_1 + "." + value_2 + "K";
+                int hundreds = (score - thousands * 1000) / 100;
+                return thousands + "." + hundreds + "K";
             }
         }
         // Formats this way only when the value is below 1000.
-        return temp.ToString();
+        return score.ToString();
     }
 
     /// <summary>

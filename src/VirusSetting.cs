@@ -326,16 +326,16 @@ public class VirusSetting : MonoBehaviour
     }
 
     //////////点击检测
-    private void OnTriggerEnter(Collider tt)
+    private void OnTriggerEnter(Collider other)
     {
         //////////碰撞到子弹，减血
-        if (tt.tag == "Bullet")
+        if (other.tag == "Bullet")
         {
-            BulletSetting temp = tt.GetComponent<BulletSetting>();
+            BulletSetting bullet = other.GetComponent<BulletSetting>();
           
-            if (temp)
+            if (bullet)
             {
-                    currHp -= (int)temp.aipPlane.attackValue;
+                    currHp -= (int)bullet.aipPlane.attackValue;
                     isBeHit = true;
                     hitTimer.Set(0.25f);
                     if (anim == null)
@@ -374,10 +374,10 @@ public class VirusSetting : MonoBehaviour
                         kind = 0;
                         break;
                 }
-                GameObject temp1 = Instantiate(GameMain.instance.hitVirusEffect[kind]);
-                temp1.transform.localPosition = tt.ClosestPointOnBounds(transform.position);
-                temp1.transform.localPosition += new Vector3(0f, 0, -0.1f);
-                Destroy(temp1.gameObject, 2f);
+                GameObject hitEffect = Instantiate(GameMain.instance.hitVirusEffect[kind]);
+                hitEffect.transform.localPosition = other.ClosestPointOnBounds(transform.position);
+                hitEffect.transform.localPosition += new Vector3(0f, 0, -0.1f);
+                Destroy(hitEffect.gameObject, 2f);
                 //入口自动加血
                 if (isAutoAddHp)
                 {
@@ -385,12 +385,12 @@ public class VirusSetting : MonoBehaviour
                 }
                 this.addHpEffect.gameObject.SetActive(false);
             }
-            Destroy(tt.gameObject);
+            Destroy(other.gameObject);
         }
-        else if (tt.tag == "Airplane")
+        else if (other.tag == "Airplane")
         {
-            AirplaneSetting temp = tt.GetComponent<AirplaneSetting>();
-            if (temp&&!temp.isInvincle)
+            AirplaneSetting airplane = other.GetComponent<AirplaneSetting>();
+            if (airplane&&!airplane.isInvincle)
             {
                     GameMain.instance.ReduceHp();
 
@@ -468,10 +468,10 @@ public class VirusSetting : MonoBehaviour
                         kind = 0;
                         break;
                 }
-                GameObject temp1 = Instantiate(GameMain.instance.hitVirusEffect[kind]);
-                temp1.transform.localPosition = this.transform.position;
-                temp1.transform.localPosition += new Vector3(0f, 0, -0.1f);
-                Destroy(temp1.gameObject, 2f);
+                GameObject hitEffect = Instantiate(GameMain.instance.hitVirusEffect[kind]);
+                hitEffect.transform.localPosition = this.transform.position;
+                hitEffect.transform.localPosition += new Vector3(0f, 0, -0.1f);
+                Destroy(hitEffect.gameObject, 2f);
     
     }
 }
